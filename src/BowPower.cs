@@ -30,7 +30,7 @@ public class BowPower : MonoBehaviour
         }
 
 
-        // The label hides on release; SetPower sets its text but never shows it again.
+        // The label hides on release; SetPower shows it again on the next draw.
         if (Input.GetMouseButtonUp(0))
         {
             power.enabled = false;
@@ -51,6 +51,7 @@ public class BowPower : MonoBehaviour
 
         float round_power = (float)Math.Round(power_count_454456, 0);
         power.text = "" + round_power + "%";
+        power.enabled = true;
        
 
 

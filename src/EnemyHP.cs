@@ -37,11 +37,11 @@ public class EnemyHP : MonoBehaviour
 			// A damage of 2 moves the health bar by 0.5; any other damage moves it by 1.
 			if (damage == 2f)
 			{
-				Game_UI_Button_Controller.Instance.Change_Live_Scrol(enemy: true, 0.5f);
+				Game_UI_Button_Controller.Instance.Change_Live_Scrol(true, 0.5f);
 			}
 			else
 			{
-				Game_UI_Button_Controller.Instance.Change_Live_Scrol(enemy: true, 1f);
+				Game_UI_Button_Controller.Instance.Change_Live_Scrol(true, 1f);
 			}
 			if (hp <= 0f)
 			{
@@ -50,11 +50,11 @@ public class EnemyHP : MonoBehaviour
 				// meaning which side this device plays.
 				if (Assets.All_Scripts.Status_Scene.Inst.MainCamera_orientation)
 				{
-					Game_UI_Button_Controller.Instance.Set_Scores(player: true);
+					Game_UI_Button_Controller.Instance.Set_Scores(true);
 				}
 				else
 				{
-					Game_UI_Button_Controller.Instance.Set_Scores(player: false);
+					Game_UI_Button_Controller.Instance.Set_Scores(false);
 				}
 				Dead();
 				Debug.Log("Отправил сообщение !!!");

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi.Multiplayer;
-using SimpleJSON;
 
 
 using UnityEngine.SceneManagement;

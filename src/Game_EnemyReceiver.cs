@@ -5,7 +5,6 @@ using DG.Tweening;
 
 
 using GooglePlayGames.BasicApi.Multiplayer;
-using SimpleJSON;
 using UnityEngine.SceneManagement;
 
 using Assets.All_Scripts;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using Assets.All_Scripts;
 
 /// <summary>
 /// Handles the match HUD: names, health bars, scores, wait bars, message panels and the scenery

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 
 using UnityEngine.SceneManagement;
-using Assets.BuildScripts_Stores;
 using GooglePlayGames;
 
 

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BackgroundMusic : MonoBehaviour
+{
+    public static BackgroundMusic Instance { get; private set; }
+
+    public void PlayMusic() { }
+    public void StopMusic() { }
+}

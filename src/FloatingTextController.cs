@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FloatingTextController : MonoBehaviour
+{
+    public static void GetCanvas() { }
+}

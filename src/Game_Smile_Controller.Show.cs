@@ -1,0 +1,4 @@
+public partial class Game_Smile_Controller
+{
+    public void Show_smile(bool happy) { }
+}

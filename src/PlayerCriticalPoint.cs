@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerCriticalPoint : MonoBehaviour
+{
+    public void TakeHit(Transform blade, float arrow_z) { }
+}
