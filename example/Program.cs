@@ -15,7 +15,7 @@ static class Program
   wait SECONDS                 advance time
   press X Y | move X Y | release X Y   pointer at a screen point (1920x1080, origin bottom left)
   key Escape                   a key press
-  button OBJECT METHOD [ARG]   a UI button: a public method of a script on OBJECT
+  button OBJECT METHOD [ARG]   a UI button: a public method of a script on OBJECT, or of OBJECT
   drag OBJECT DY               a UI drag on OBJECT's EventTrigger that moves its child ""Content"" by DY
   focus true|false | pause true|false   app focus / pause messages
   load SCENE                   load a scene
@@ -84,12 +84,12 @@ static class Program
     static void Button(GameObject target, string method, string arg)
     {
         var args = arg == null ? 0 : 1;
-        foreach (var script in target.GetComponentsInChildren<MonoBehaviour>(true).Where(s => s.gameObject == target))
+        var receivers = target.GetComponentsInChildren<MonoBehaviour>(true).Where(s => s.gameObject == target).Cast<object>().Append(target);
+        foreach (var receiver in receivers)
         {
-            var m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args);
+            var m = receiver.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args);
             if (m == null) continue;
-            var values = m.GetParameters().Select(p => Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-            m.Invoke(script, values);
+            m.Invoke(receiver, m.GetParameters().Select(p => Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
             return;
         }
         throw new ArgumentException("no button method " + method + " on " + target.name);
@@ -115,7 +115,7 @@ static class Program
 
     static void Show(string name)
     {
-        var found = EngineHost.Objects.Where(o => o.name == name || PathOf(o) == name).ToList();
+        var found = EngineHost.Objects.Where(o => PathOf(o) == name || PathOf(o).EndsWith("/" + name)).ToList();
         if (found.Count == 0) ShowClass(name);
         foreach (var g in found)
         {
@@ -145,5 +145,7 @@ static class Program
                 foreach (var i in type.GetFields(BindingFlags.Public | BindingFlags.Instance)) Console.WriteLine($"  {name}.{i.Name} = {i.GetValue(value)}");
             else Console.WriteLine($"  {name}.{f.Name} = {value}");
         }
+        foreach (var p in type.GetProperties(BindingFlags.Public | BindingFlags.Static).Where(p => !typeof(UnityEngine.Object).IsAssignableFrom(p.PropertyType)))
+            Console.WriteLine($"  {name}.{p.Name} = {p.GetValue(null)}");
     }
 }

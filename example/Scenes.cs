@@ -10,6 +10,9 @@ static class Scenes
         EngineHost.RegisterScene("Boot", Persistent);
         EngineHost.RegisterScene("Init", Init);
         EngineHost.RegisterScene("MainMenu", MainMenuScene);
+        EngineHost.RegisterScene("level0", Level0);
+        EngineHost.RegisterScene("Main", Lobby);
+        EngineHost.RegisterScene("TwoPlayers", TwoPlayers);
     }
 
     /// <summary>The objects that the start screen creates and that live through every scene.</summary>
@@ -47,8 +50,69 @@ static class Scenes
         Picture("Start_Screen", null);
     }
 
+    /// <summary>The main menu: its panels, the statistics, the promo card strip and the remote switches.</summary>
     static void MainMenuScene()
     {
         Camera();
+        var menu = Obj("MainMenu");
+        menu.AddComponent<MainMenu>();
+        var exit = menu.AddComponent<ExitScript2>();
+        exit.PlayPanel = Obj("Play_Panel", menu);
+        exit.InfoPanel = Obj("Info_Panel", menu, false);
+        exit.SettingsPanel = Obj("Settings_Panel", menu, false);
+        exit.ExitPanel = Obj("Exit_Panel", menu, false);
+        exit.StatisticPanel = Obj("Statistic_Panel", menu, false);
+
+        var statistics = menu.AddComponent<MainMenuStatistics>();
+        var panel = exit.StatisticPanel;
+        statistics.best_score = Label("Best_Score", panel);
+        statistics.best_score_2 = Label("Best_Score_2", exit.PlayPanel);
+        statistics.headshots = Label("Headshots", panel);
+        statistics.headshots_combo = Label("Headshots_Combo", panel);
+        statistics.apples = Label("Apples", panel);
+        statistics.arrows = Label("Arrows", panel);
+        statistics.accuracy = Label("Accuracy", panel);
+        statistics.kills = Label("Kills", panel);
+        statistics.deaths = Label("Deaths", panel);
+        statistics.money_earned = Label("Money_Earned", panel);
+
+        var check = menu.AddComponent<CheckValue>();
+        check.UrlJson = System.Environment.GetEnvironmentVariable("CHECK_VALUE_URL") ?? string.Empty;
+
+        var promo = Obj("Promo", exit.PlayPanel);
+        var strip = promo.AddComponent<contentController>();
+        strip.drag_trigger = promo.AddComponent<ResetTimerAmination>();
+        strip.content = Obj("Content", promo);
+        strip.countImage = 5;
+        for (int i = 0; i < strip.countImage; i++) Picture("Card_" + (i + 1), strip.content).transform.localPosition = new Vector3(0, -190 * i, 0);
+        promo.AddComponent<NamesGame>().textGame = Label("Promo_Name", promo);
+    }
+
+    /// <summary>The level and weapon shop, shown here with its shop panels open.</summary>
+    static void Level0()
+    {
+        Camera();
+        var back = Obj("ExitScript").AddComponent<ExitScript>();
+        back.enabled = false;
+        var shop = Obj("Shop").AddComponent<ExitScriptFromShop>();
+        shop.exit_script = back;
+        shop.MainPanel = Obj("Main_Panel", null, false);
+        shop.ShopCoins = Obj("Shop_Coins", null, true);
+        shop.CurrentPanel = Obj("Current_Panel", null, true);
+        shop.Weapons_slots_panel = Obj("Weapons_Slots_Panel", null, true);
+    }
+
+    /// <summary>The online lobby.</summary>
+    static void Lobby()
+    {
+        Camera();
+        Obj("ExitScript").AddComponent<ExitScript>();
+    }
+
+    /// <summary>The local two-player mode.</summary>
+    static void TwoPlayers()
+    {
+        Camera();
+        Obj("ExitScript").AddComponent<ExitScript>();
     }
 }

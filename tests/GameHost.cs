@@ -15,7 +15,7 @@ sealed class GameHost : IDisposable
     int read;
     public readonly string DataPath = Path.Combine(Path.GetTempPath(), "archers-test-" + Guid.NewGuid().ToString("N"));
 
-    public GameHost(string scene = null, params (string key, string type, string value)[] prefs)
+    public GameHost(string scene = null, (string name, string value)[] settings = null, params (string key, string type, string value)[] prefs)
     {
         Directory.CreateDirectory(DataPath);
         foreach (var (key, type, value) in prefs)
@@ -27,6 +27,7 @@ sealed class GameHost : IDisposable
             UseShellExecute = false,
         };
         info.Environment["UNITY_PERSISTENT_DATA_PATH"] = DataPath;
+        foreach (var (name, value) in settings ?? new (string, string)[0]) info.Environment[name] = value;
         process = Process.Start(info);
         new Thread(() =>
         {

@@ -23,7 +23,7 @@ public class StartTests
     [Fact]
     public void A_saved_choice_of_no_invitations_turns_them_off()
     {
-        using var phone = new GameHost(null, ("invitation", "int", "0"));
+        using var phone = new GameHost(null, null, ("invitation", "int", "0"));
         Assert.Contains("GlobalVariables.invitation = False", phone.Send("show GlobalVariables"));
         Assert.Contains("invitation = 0", phone.Send("prefs"));
     }
