@@ -87,9 +87,10 @@ static class Program
         var receivers = target.GetComponentsInChildren<MonoBehaviour>(true).Where(s => s.gameObject == target).Cast<object>().Append(target);
         foreach (var receiver in receivers)
         {
-            var m = receiver.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args);
+            var m = receiver.GetType().GetMethods().FirstOrDefault(x => x.Name == method
+                && x.GetParameters().Length <= 1 && x.GetParameters().Length >= args && x.GetParameters().Skip(args).All(p => p.IsOptional));
             if (m == null) continue;
-            m.Invoke(receiver, m.GetParameters().Select(p => Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+            m.Invoke(receiver, m.GetParameters().Select(p => arg == null ? p.DefaultValue : Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
             return;
         }
         throw new ArgumentException("no button method " + method + " on " + target.name);

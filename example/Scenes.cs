@@ -13,6 +13,7 @@ static class Scenes
         EngineHost.RegisterScene("level0", Level0);
         EngineHost.RegisterScene("Main", Lobby);
         EngineHost.RegisterScene("TwoPlayers", TwoPlayers);
+        EngineHost.RegisterScene("MainGame_2", Match);
     }
 
     /// <summary>The objects that the start screen creates and that live through every scene.</summary>
@@ -102,11 +103,29 @@ static class Scenes
         shop.Weapons_slots_panel = Obj("Weapons_Slots_Panel", null, true);
     }
 
-    /// <summary>The online lobby.</summary>
+    /// <summary>The online lobby: the play-mode panel, and the connect panel with its waiting and failure states.</summary>
     static void Lobby()
     {
         Camera();
         Obj("ExitScript").AddComponent<ExitScript>();
+        var ui = Obj("Main_UI").AddComponent<Main_UI_Button_Controller>();
+        Set(ui, "Settings_panel", Obj("Settings_panel", ui.gameObject));
+        Set(ui, "Pane_Wait", Obj("Pane_Wait", ui.gameObject, false));
+        var connect = Obj("Panel_Connect", ui.gameObject, false);
+        Set(ui, "Panel_Connect", connect);
+        Set(ui, "Panel_background", connect.AddComponent<UnityEngine.UI.Image>());
+        foreach (var name in new[] { "Button_Find_Friend", "Progress_Prog", "Button_OK" }) Set(ui, name, Obj(name, connect, false));
+        foreach (var name in new[] { "Button_Show_invi", "Button_Create_inv" }) Set(ui, name, Picture(name, connect, false).gameObject);
+        Set(ui, "Text_Connec_failed", Label("Text_Connec_failed", connect, "", false).gameObject);
+        Set(ui, "sp_panel_3_button", Art("panel_3_button"));
+        Set(ui, "sp_panel_waite_connect", Art("panel_wait_connect"));
+        Set(ui, "sp_panel_faild_ok", Art("panel_failed_ok"));
+    }
+
+    /// <summary>The online match.</summary>
+    static void Match()
+    {
+        Camera();
     }
 
     /// <summary>The local two-player mode.</summary>

@@ -45,6 +45,19 @@ sealed class GameHost : IDisposable
         return Answer();
     }
 
+    /// <summary>Lets time pass until the command's answer holds the expected text (the network is real).</summary>
+    public string Until(string command, string expected)
+    {
+        string answer = "";
+        for (int i = 0; i < 200 && !answer.Contains(expected); i++)
+        {
+            Thread.Sleep(10);
+            Send("wait 0.04");
+            answer = Send(command);
+        }
+        return answer;
+    }
+
     string Answer()
     {
         var until = DateTime.Now.AddSeconds(60);
