@@ -59,12 +59,12 @@ static class Program
                 EngineHost.Frame();
                 break;
             case "key": EngineHost.Key(Enum.Parse<KeyCode>(w[1], true)); EngineHost.Frame(); break;
-            case "button": Button(Find(w[1]), w[2], w.Length > 3 ? w[3] : null); break;
+            case "button": Button(Find(w[1]), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
             case "drag": Drag(Find(w[1]), F(w[2])); break;
             case "focus": EngineHost.Broadcast("OnApplicationFocus", bool.Parse(w[1])); break;
             case "pause": EngineHost.Broadcast("OnApplicationPause", bool.Parse(w[1])); break;
             case "load": Load(w[1]); break;
-            case "show": if (w.Length > 1) Show(w[1]); else Show(); break;
+            case "show": if (w.Length > 1) Show(string.Join(" ", w.Skip(1))); else Show(); break;
             case "prefs": foreach (var l in PlayerPrefs.Lines) Console.WriteLine(l); break;
             case "quit": Environment.Exit(0); break;
             default: Console.WriteLine(Help); break;

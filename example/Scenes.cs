@@ -1,6 +1,7 @@
 // The scenes of the game, built in code: the objects, the scripts from src/ on them and the
 // inspector wiring between them. Engine scene files are not written.
 using UnityEngine;
+using UnityEngine.UI;
 using static Build;
 
 static class Scenes
@@ -122,10 +123,155 @@ static class Scenes
         Set(ui, "sp_panel_faild_ok", Art("panel_failed_ok"));
     }
 
-    /// <summary>The online match.</summary>
+    /// <summary>A blank effect prefab (particles, blood, hit flash).</summary>
+    static T Effect<T>(string name) where T : Component => EngineHost.MakePrefab(Obj(name)).AddComponent<T>();
+
+    /// <summary>The arrow: it flies blade first; the line from its tail to its point finds the part it hit.</summary>
+    static GameObject ArrowPrefab()
+    {
+        var arrow = Obj("Arrow");
+        var controller = arrow.AddComponent<ArrowController>();
+        controller.bulletRigidbody = arrow.AddComponent<Rigidbody2D>();
+        controller.isFollowTrajectory = true;
+        controller.blade = Obj("Blade", arrow, true, 1.5f).transform;
+        controller.blade.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
+        controller.blade_spr_rnd = controller.blade.gameObject.AddComponent<SpriteRenderer>();
+        controller.point = Obj("Point", arrow, true, 2f).transform;
+        controller.mini_explosion = Effect<Transform>("mini_explosion").gameObject;
+        return EngineHost.MakePrefab(arrow);
+    }
+
+    /// <summary>
+    /// An archer facing right for the local player (tag "Player") or the enemy (tag "Enemy"): a
+    /// body and a one-shot head to hit, arms that aim, a bow with its string and the held arrow.
+    /// </summary>
+    static GameObject ArcherPrefab(bool enemy, GameObject bullet)
+    {
+        var root = Obj(enemy ? "Enemy_archer" : "Player");
+        var blood = new[] { Effect<Transform>("blood").gameObject };
+        var headshot = Effect<ParticleSystem>("headshot");
+        Rigidbody2D Part(string name, GameObject parent, float x, float y) =>
+            Obj(name, parent, true, x, y).AddComponent<Rigidbody2D>().Also(r => r.isKinematic = true);
+        Transform Zone(string name, float y, float size, float damage)
+        {
+            var part = Part(name, root, 0, y);
+            part.tag = enemy ? "Enemy" : "Player";
+            part.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(size, name == "Body" ? 3 : size);
+            if (enemy)
+            {
+                var zone = part.gameObject.AddComponent<EnemyCriticalPoint>();
+                (zone.hp, zone.damage, zone.sound_type, zone.blood_particles, zone.show_damage_effect, zone.headshot) =
+                    (root.GetComponent<EnemyHP>(), damage, damage == 4 ? 1 : 2, blood, damage == 4, headshot);
+            }
+            else
+            {
+                var zone = part.gameObject.AddComponent<PlayerCriticalPoint>();
+                (zone.hp, zone.damage, zone.sound_type, zone.blood_particles, zone.show_damage_effect, zone.headshot) =
+                    (root.GetComponent<PlayerHP>(), damage, damage == 4 ? 1 : 2, blood, damage == 4, headshot);
+            }
+            return part.transform;
+        }
+        if (enemy)
+        {
+            var hp = root.AddComponent<EnemyHP>();
+            (hp.hp, hp.head_shot_sound, hp.impact_sounds, hp.dead_sounds) = (4, Clip("head_shot"), new[] { Clip("impact") }, new[] { Clip("dead") });
+            hp.plus_1 = Effect<ParticleSystem>("plus_1");
+            hp.game_enemy_receiver = root.AddComponent<Game_EnemyReceiver>();
+        }
+        else
+        {
+            var hp = root.AddComponent<PlayerHP>();
+            (hp.hp, hp.head_shot_sound, hp.impact_sounds, hp.dead_sounds) = (4, Clip("head_shot"), new[] { Clip("impact") }, new[] { Clip("dead") });
+            hp.game_player_sender = root.AddComponent<Game_PlayerSender>();
+            hp.game_player_sender.er = 2;
+        }
+        var body = Zone("Body", 2, 1.2f, 2);
+        var head = Zone("Head", 4.2f, 1, 4);
+        var R_arm = Obj("R_arm", root, true, 0, 3.2f).transform;
+        var R_arm_part = Part("R_arm_part", R_arm.gameObject, 0, 0);
+        R_arm_part.gameObject.AddComponent<HingeJoint2D>().enabled = false;
+        var arrow = Part("Held_Arrow", R_arm.gameObject, 0, -2);
+        arrow.transform.localRotation = Quaternion.Euler(0, 0, -90);
+        arrow.gameObject.SetActive(false);
+        var L_arm = Obj("L_arm", root, true, 0, 3.2f).transform;
+        var L_arm_part = Part("L_arm_part", L_arm.gameObject, 0, 0);
+        var bow = Part("Bow", L_arm_part.gameObject, 0, -1.5f);
+        var bow_point = Obj("Bow_Point", bow.gameObject, true, 0, -0.5f).transform;
+        var parts = (R_arm, L_arm, R_arm_part: R_arm_part.transform, L_arm_part: L_arm_part.transform, head, bow: bow.transform, bow_point,
+            spr: R_arm_part.gameObject.AddComponent<SpriteRenderer>(), bowstring: bow.gameObject.AddComponent<LineRenderer>(), arrow: arrow.gameObject);
+        if (enemy)
+        {
+            var r = root.GetComponent<Game_EnemyReceiver>();
+            (r.R_arm, r.L_arm, r.R_arm_part, r.L_arm_part, r.head, r.bow, r.bow_point, r.R_arm_spr_rnd, r.bowstring, r.arrow) = parts;
+            (r.bullet, r.lunching_arrow_sound) = (bullet, new[] { Clip("launch") });
+            root.GetComponent<EnemyHP>().body_rgd = body.GetComponent<Rigidbody2D>();
+        }
+        else
+        {
+            var p = root.GetComponent<Game_PlayerSender>();
+            (p.R_arm, p.L_arm, p.R_arm_part, p.L_arm_part, p.head, p.bow, p.bow_point, p.R_arm_spr_rnd, p.bowstring, p.arrow) = parts;
+            (p.bullet, p.lunching_arrow_sound) = (bullet, new[] { Clip("launch") });
+            root.GetComponent<PlayerHP>().body_rgd = body.GetComponent<Rigidbody2D>();
+        }
+        return EngineHost.MakePrefab(root);
+    }
+
+    /// <summary>The online match: the two archers, the ground, the HUD and its panels.</summary>
     static void Match()
     {
-        Camera();
+        Camera().AddComponent<Game_Main_Camera_Controller>();
+        var ground = Obj("Ground", null, true, 0, -10);
+        ground.tag = "Ground";
+        ground.AddComponent<BoxCollider2D>().size = new Vector2(200, 2);
+        var bullet = ArrowPrefab();
+        var game = Obj("Game_Controller").AddComponent<Game_Controller>();
+        game.new_playerSender_prefab = ArcherPrefab(false, bullet);
+        game.new_enemyReceiver_prefab = ArcherPrefab(true, bullet);
+        Object.Instantiate(game.new_playerSender_prefab, new Vector3(-18, -9.3f, 0), Quaternion.identity).name = "Player_I_D";
+        Object.Instantiate(game.new_enemyReceiver_prefab, new Vector3(18, -9.3f, 0), Quaternion.identity).name = "Enemy_archer_D";
+        Set(game, "text_info", Label("Game_Info", game.gameObject));
+        Set(game, "_title", Label("Title", game.gameObject));
+        Obj("Game_Send_Massage_Controller").AddComponent<Game_Send_Massage_Controller>();
+        Set(Obj("Text_Information").AddComponent<Game_UI_Text_information>(), "inf", Label("Information", null));
+        Obj("BowPower").AddComponent<BowPower>().power = Label("Power", null);
+        var tips = Obj("AimTips").AddComponent<AimTips>();
+        tips.finger_tip = Obj("Finger_Tip", tips.gameObject).transform;
+        tips.dots = new[] { Obj("Dot_1", tips.gameObject).transform, Obj("Dot_2", tips.gameObject).transform };
+        var smile = Obj("Smile").AddComponent<Game_Smile_Controller>();
+        smile.gameObject.AddComponent<SpriteRenderer>().enabled = false;
+        smile.mas_smiles = new[] { Art("smile_happy"), Art("smile_sad") };
+        smile.Particle_for_smile = Obj("Smile_Particles", smile.gameObject, false);
+
+        var waiting = Obj("Game_Sh_Wa_Obj").AddComponent<Game_Sh_Wa_Obj>();
+        Set(waiting, "Shoot_or_Wait", Obj("Shoot_or_Wait", waiting.gameObject).AddComponent<Scrollbar>().Also(b => b.size = 0));
+        Set(waiting, "text_wait", Label("Text_Wait", waiting.gameObject));
+        Set(waiting, "image_wait", Picture("Image_Wait", waiting.gameObject));
+
+        var hud = Obj("HUD").AddComponent<Game_UI_Button_Controller>();
+        foreach (var name in new[] { "text_info", "Text_Player_Left", "Text_Player_Right", "Score_left", "Score_Right" })
+            Set(hud, name, Label(name, hud.gameObject, name.StartsWith("Score") ? "0" : ""));
+        var panel = Picture("Panel_left_enemy", hud.gameObject, false);
+        Set(hud, "Panel_left_enemy", panel.gameObject);
+        Set(hud, "Text_connect_filed", Label("Text_connect_filed", panel.gameObject));
+        foreach (var name in new[] { "Button_OK", "Button_Later", "Button_Update" }) Set(hud, name, Obj(name, panel.gameObject));
+        Set(hud, "Back", Obj("Back", hud.gameObject));
+        Set(hud, "sp_panel_ok", Art("panel_ok"));
+        Set(hud, "sp_panel_update_later", Art("panel_update_later"));
+        foreach (var side in new[] { "Left", "Right" })
+        {
+            Set(hud, "Scrollbar_Live_" + side, Obj("Live_" + side, hud.gameObject).AddComponent<Scrollbar>().Also(b => b.size = 1));
+            var wait = Obj("Wait_" + side, hud.gameObject, false);
+            Set(hud, "LoadA_Wait_" + side + "_obj", wait);
+            Set(hud, "LoadA_Wait_" + side, wait.AddComponent<Scrollbar>().Also(b => b.size = 0));
+        }
+        for (int i = 1; i <= 5; i++) Set(hud, "Trees" + i, Obj("Trees" + i, null, i == 1));
+        hud.exit_panel = Obj("Exit_Panel", hud.gameObject, false);
+    }
+
+    static T Also<T>(this T value, System.Action<T> change)
+    {
+        change(value);
+        return value;
     }
 
     /// <summary>The local two-player mode.</summary>

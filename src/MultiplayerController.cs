@@ -148,17 +148,82 @@ public class MultiplayerController : MonoBehaviour, IRoomListener
         return Games.GetConnectedParticipants();
     }
 
-    public void Send_Rot_Ruka(float angle, float distance) { }
-    public void Fire_strela(float angle, float distance, float force_x, float force_y) { }
-    public void Send_Dead_Enemy_inet() { }
-    public void M_Send_Confirmation_Dead() { }
-    public void UPDATE_FOR_FUTURE() { }
+    // Message types: the first byte of each message; the floats of its values follow.
+    const byte ROT_RUKA = 1, FIRE = 2, DEAD = 3, CONFIRMATION_DEAD = 4, VERSION = 5;
+    // This build's version: a newer one on the other phone means this one must update.
+    public const int version = 1;
 
-    public void OnParticipantLeft(Participant participant) { }
+    void Send(byte type, params float[] values)
+    {
+        var data = new byte[1 + 4 * values.Length];
+        data[0] = type;
+        for (int i = 0; i < values.Length; i++)
+            System.BitConverter.GetBytes(values[i]).CopyTo(data, 1 + 4 * i);
+        Games.SendMessageToAll(data);
+    }
 
+    public void Send_Rot_Ruka(float angle, float distance)
+    {
+        Send(ROT_RUKA, angle, distance);
+    }
+
+    public void Fire_strela(float angle, float distance, float force_x, float force_y)
+    {
+        Send(FIRE, angle, distance, force_x, force_y);
+    }
+
+    public void Send_Dead_Enemy_inet()
+    {
+        Send(DEAD);
+    }
+
+    public void M_Send_Confirmation_Dead()
+    {
+        Send(CONFIRMATION_DEAD);
+    }
+
+    public void UPDATE_FOR_FUTURE()
+    {
+        Send(VERSION, version);
+    }
+
+    public void OnParticipantLeft(Participant participant)
+    {
+        if (Game_Controller.Instance)
+            Game_Controller.Instance.Leave_Game_happened(participant == null ? string.Empty : participant.ParticipantId);
+    }
+
+    /// <summary>
+    /// Hands what the other phone sent to the match scripts; an archer that is gone until its
+    /// respawn misses it.
+    /// </summary>
     public void OnRealTimeMessageReceived(string senderId, byte[] data)
     {
         lastUpdateTime = Time.time;
+        System.Func<int, float> value = i => System.BitConverter.ToSingle(data, 1 + 4 * i);
+        switch (data[0])
+        {
+            case ROT_RUKA:
+                if (Game_EnemyReceiver.Instance)
+                    Game_EnemyReceiver.Instance.SetHands(value(0), value(1));
+                break;
+            case FIRE:
+                if (Game_EnemyReceiver.Instance)
+                    Game_EnemyReceiver.Instance.SetLanchArrow(value(0), value(1), value(2), value(3));
+                break;
+            case DEAD:
+                if (PlayerHP.Instance)
+                    PlayerHP.Instance.Call_Dead_INET();
+                break;
+            case CONFIRMATION_DEAD:
+                if (EnemyHP.Instance)
+                    EnemyHP.Instance.TakeDamage(EnemyHP.Instance.hp);
+                break;
+            case VERSION:
+                if (value(0) > version)
+                    Game_UI_Button_Controller.Instance.Open_Massage_Panel(false);
+                break;
+        }
     }
 
     #endregion

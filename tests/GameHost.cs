@@ -8,7 +8,7 @@ using System.Threading;
 /// One phone: the example host started in its own process with its own saved data, fed typed
 /// commands. Each command's answer is what the host printed before its next prompt.
 /// </summary>
-sealed class GameHost : IDisposable
+public sealed class GameHost : IDisposable
 {
     readonly Process process;
     readonly StringBuilder output = new StringBuilder();

@@ -1,34 +1,7 @@
-using System;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
 
-public class LobbyTests : IDisposable
+public class LobbyTests : OnlineTests
 {
-    readonly int port = FreePort();
-    readonly Relay relay;
-
-    public LobbyTests() => relay = new Relay(port);
-    public void Dispose() => relay.Stop();
-
-    static int FreePort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
-    }
-
-    GameHost Phone(string name, string scene = "Main", params (string, string, string)[] prefs) =>
-        new GameHost(scene, new[] { ("PLAY_GAMES_RELAY_PORT", port.ToString()), ("PLAY_GAMES_PLAYER_NAME", name) }, prefs);
-
-    static void SignIn(GameHost phone)
-    {
-        phone.Send("button Main_UI Button_Click_Multiplaer");
-        Assert.Contains("Button_Find_Friend: active=True", phone.Until("show Button_Find_Friend", "active=True"));
-    }
-
     [Fact]
     public void Lobby_start_shows_the_settings_panel_with_full_invitation_buttons_and_a_return_flashes_the_waiting_bar()
     {
