@@ -15,6 +15,7 @@ static class Scenes
         EngineHost.RegisterScene("Main", Lobby);
         EngineHost.RegisterScene("TwoPlayers", TwoPlayers);
         EngineHost.RegisterScene("MainGame_2", Match);
+        EngineHost.RegisterScene("level1", Level1);
     }
 
     /// <summary>The objects that the start screen creates and that live through every scene.</summary>
@@ -266,6 +267,117 @@ static class Scenes
         }
         for (int i = 1; i <= 5; i++) Set(hud, "Trees" + i, Obj("Trees" + i, null, i == 1));
         hud.exit_panel = Obj("Exit_Panel", hud.gameObject, false);
+    }
+
+    /// <summary>A shield by the player: a box that stops arrows while it is up.</summary>
+    static T Shield<T>(string name, float x, float y, float life_time) where T : EnergyShield
+    {
+        var shield = Obj(name, null, false, x, y).AddComponent<T>();
+        shield.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 20);
+        shield.life_time = life_time;
+        return shield;
+    }
+
+    /// <summary>
+    /// The single-player level: the HUD and score, the game-over canvas, the pause menu, the
+    /// protective skills, the inventory, and an AI archer shooting at the player's target.
+    /// </summary>
+    static void Level1()
+    {
+        var camera = Camera();
+        Obj("ExitScript").AddComponent<ExitScript>();
+        Obj("Reset_Button").AddComponent<ResetButton>();
+        Obj("Start_Admob").AddComponent<Start_Admob>();
+        var music = Obj("BackgroundMusic");
+        music.AddComponent<AudioSource>();
+        music.AddComponent<BackgroundMusic>();
+        var background = Obj("Background").AddComponent<Background>();
+        background.backgrounds = new[] { Obj("Background_1", background.gameObject), Obj("Background_2", background.gameObject) };
+
+        var inventory = Obj("Inventory_Panel").AddComponent<GameInventoryPanel>();
+        inventory.player_weapons = inventory.gameObject.AddComponent<PlayerInventory>();
+
+        var player = Obj("Player_Target", null, true, -18, -7.3f);
+        player.tag = "Player";
+        player.AddComponent<BoxCollider2D>().size = new Vector2(1.2f, 4);
+
+        var game = Obj("SingleGameController").AddComponent<SingleGameController_1>();
+        game.Canvas = Obj("Canvas");
+        game.Skills_Canvas = Obj("Skills_Canvas");
+        game.PausePanel = Obj("Pause_UI");
+        game.ScoreText = Label("Score_Text", game.Canvas, "0").gameObject;
+        game.camera_trs = camera.transform;
+        game.player = player;
+
+        var score = Obj("ScoreController").AddComponent<ScoreController>();
+        score.score_text_in_game = game.ScoreText.GetComponent<Text>();
+        score.best_score_text = Label("Best_Score", game.Canvas);
+        var over = score.GameOverCanvas = Obj("Game_Over_Canvas");
+        score.score_text_in_game_over_panel = Label("Score", over);
+        score.headshots_count_text = Label("Headshots", over);
+        score.shot_down_apples_count_text = Label("Apples", over);
+        score.released_arrows_count_text = Label("Arrows", over);
+        score.money_count_text = Label("Money", over);
+        score.accuracy_text = Label("Accuracy", over);
+        score.leader_board = Obj("Leaderboard").AddComponent<Leaderboard>();
+        score.leader_board.leaderboard_id = "best_score";
+        score.share_button = Obj("Share_Button", over, false);
+        score.share_right = (RectTransform)Obj("Share_Right", over, true, 200).transform;
+        score.new_high_score = (RectTransform)Obj("New_High_Score", over).transform;
+        score.continue_button = (RectTransform)Obj("Continue_Button", over, true, -200).transform;
+        score.continue_money_count_text = Label("Continue_Price", score.continue_button.gameObject);
+        score.money = (RectTransform)Obj("Money_Panel", over).transform;
+        score.rewarted_button = (RectTransform)Obj("Reward_Button", over).transform;
+        score.Rewarted_button_20_coins = (RectTransform)Obj("Reward_Button_20_Coins", over).transform;
+        score.total_money_count = (RectTransform)Obj("Total_Money", over).transform;
+        score.total_money_count_text = Label("Total_Money_Text", score.total_money_count.gameObject);
+        foreach (var t in new[] { score.new_high_score, score.rewarted_button, score.Rewarted_button_20_coins }) t.localScale = Vector3.zero;
+
+        var pause = game.PausePanel.AddComponent<PauseGame>();
+        pause.pause_panel = Obj("Pause_Panel", pause.gameObject, false);
+        pause.Shading = Obj("Shading", pause.gameObject, false);
+        pause.score_text = game.ScoreText;
+        pause.pause_button = Obj("Pause_Button", pause.gameObject);
+        (pause.sound_img, pause.sound_on, pause.sound_off) = (Picture("Sound", pause.pause_panel), Art("sound_on"), Art("sound_off"));
+        (pause.music_img, pause.music_on, pause.music_off) = (Picture("Music", pause.pause_panel), Art("music_on"), Art("music_off"));
+        pause.background_text = Label("Background_Text", pause.pause_panel);
+
+        var skills = game.Skills_Canvas.AddComponent<PlayerSkills>();
+        skills.SkillsPanel = (RectTransform)Obj("Skills_Panel", game.Skills_Canvas).transform;
+        skills.deactive_color = new Color32(128, 128, 128, 255);
+        skills.wail_color = new Color32(255, 200, 0, 255);
+        skills.energy_shield = Shield<EnergyShield>("Energy_Shield", -16, -7.3f, 6);
+        skills.bow_shield = Shield<BowShield>("Bow_Shield", -16.5f, -6, 2);
+        skills.flying_shield = Shield<FlyingShield>("Flying_Shield", -18, -4.3f, 0);
+        (skills.flying_shield.player, skills.flying_shield.reload_time) = (player.transform, 4);
+        (skills.energy_shield_reload_time, skills.bow_shield_reload_time) = (3, 3);
+        foreach (var name in new[] { "energy_shield", "bow_shield", "flying_shield" })
+        {
+            var button = Obj(name + "_bt", skills.SkillsPanel.gameObject, false);
+            Set(skills, name + "_bt", button);
+            Set(skills, name + "_reload_img", Picture(name + "_reload", button));
+            Set(skills, name + "_icon", Picture(name + "_icon", button));
+            Set(skills, name + "_reflecting_sprite", Art(name + "_reflecting"));
+        }
+
+        var bullet = Obj("AI_Arrow");
+        bullet.AddComponent<Rigidbody2D>().mass = 3.9f;
+        bullet.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
+        var ai = Obj("AI_Archer", null, true, 18, -9.3f).AddComponent<EnemyAiming>();
+        ai.bullet = EngineHost.MakePrefab(bullet);
+        ai.head = Obj("Head", ai.gameObject, true, 0, 4.2f).transform;
+        ai.R_arm = Obj("R_arm", ai.gameObject, true, 0, 3.2f).transform;
+        ai.R_arm_part = Obj("R_arm_part", ai.R_arm.gameObject).transform;
+        ai.arrow = Obj("Held_Arrow", ai.R_arm.gameObject, false, 0, -2);
+        ai.L_arm = Obj("L_arm", ai.gameObject, true, 0, 3.2f).transform;
+        ai.L_arm_part = Obj("L_arm_part", ai.L_arm.gameObject).transform;
+        ai.bow = Obj("Bow", ai.L_arm_part.gameObject, true, 0, -1.5f).transform;
+        ai.bow_point = Obj("Bow_Point", ai.bow.gameObject, true, 0, -0.5f).transform;
+        foreach (var part in new[] { ai.R_arm_part, ai.L_arm_part, ai.bow, ai.arrow.transform })
+            part.gameObject.AddComponent<Rigidbody2D>().simulated = false;
+        ai.R_arm_part.gameObject.AddComponent<HingeJoint2D>().enabled = false;
+        ai.R_arm_spr_rnd = ai.R_arm_part.gameObject.AddComponent<SpriteRenderer>();
+        ai.bowstring = ai.bow.gameObject.AddComponent<LineRenderer>();
     }
 
     static T Also<T>(this T value, System.Action<T> change)

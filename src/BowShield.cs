@@ -1,11 +1,9 @@
-using UnityEngine;
-
-public class BowShield : MonoBehaviour
+public class BowShield : EnergyShield
 {
-    public bool is_active;
-    public float life_time;
     public PlayerSkills playe_skills;
 
-    public void Activate() { }
-    public void MakeReflecting() { }
+    protected override void Deactivated()
+    {
+        playe_skills.BowShieldDeactivated();
+    }
 }

@@ -1,6 +1,14 @@
 using UnityEngine;
 
+/// <summary>
+/// Floating texts (points, coins) are shown on the canvas tagged "FloatingTextCanvas".
+/// </summary>
 public class FloatingTextController : MonoBehaviour
 {
-    public static void GetCanvas() { }
+    static GameObject canvas;
+
+    public static void GetCanvas()
+    {
+        canvas = GameObject.FindGameObjectWithTag("FloatingTextCanvas");
+    }
 }

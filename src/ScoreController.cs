@@ -181,6 +181,19 @@ public class ScoreController : MonoBehaviour
         new_high_score.localScale = Vector3.zero;
     }
 
+    void ShowShareButton()
+    {
+        share_button.SetActive(true);
+        share_right.DOAnchorPos(Vector2.zero, 0.5F).SetEase(Ease.OutBounce);
+        new_high_score.DOScale(1, 0.5F).SetEase(Ease.OutBounce);
+    }
+
+    void ShowContinueButton()
+    {
+        continue_money_count_text.text = string.Empty + continue_money_count;
+        continue_button.DOAnchorPos(Vector2.zero, 0.5F).SetEase(Ease.OutBounce);
+    }
+
     void HideContinueButton()
     {
         continue_button.anchoredPosition = new Vector2(-200, 0);

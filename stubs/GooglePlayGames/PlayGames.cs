@@ -106,9 +106,6 @@ namespace GooglePlayGames
                     participants.Clear();
                     listener?.OnParticipantLeft(left);
                     break;
-                case "SCORED":
-                    Debug.Log("Leaderboard " + m[1] + " best: " + m[2]);
-                    break;
             }
         }
 
@@ -127,7 +124,11 @@ namespace GooglePlayGames
         public List<Participant> GetConnectedParticipants() => new List<Participant>(participants);
         public Participant GetSelf() => new Participant(LocalUserId, LocalUserName);
         public void LeaveRoom() { participants.Clear(); Send("LEAVE"); }
-        public void ReportScore(long score, string board) => Send("SCORE", board, score.ToString());
+        public void ReportScore(long score, string board)
+        {
+            Debug.Log("Play Games: score " + score + " reported to " + board);
+            Send("SCORE", board, score.ToString());
+        }
     }
 
     /// <summary>Runs the network's callbacks in the frame loop, on the main thread.</summary>

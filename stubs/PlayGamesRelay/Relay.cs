@@ -113,7 +113,6 @@ public sealed class Relay
             case "SCORE":
                 if (!boards.TryGetValue(m[1], out var scores)) boards[m[1]] = scores = new List<long>();
                 scores.Add(long.Parse(m[2]));
-                c.Send("SCORED", m[1], scores.Max().ToString());
                 break;
         }
     }

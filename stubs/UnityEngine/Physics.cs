@@ -31,6 +31,7 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
+        public Rigidbody2D attachedRigidbody => Body;
         internal Rigidbody2D Body
         {
             get
