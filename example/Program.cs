@@ -122,7 +122,7 @@ static class Program
         {
             var p = g.transform.position;
             var x = g.transform.rotation * new Vector3(1, 0, 0);
-            Console.WriteLine($"{PathOf(g)}: active={g.activeInHierarchy} position=({p.x:0.##}, {p.y:0.##}, {p.z:0.##}) angle={Mathf.Atan2(x.y, x.x) * Mathf.Rad2Deg:0.#}");
+            Console.WriteLine($"{PathOf(g)}: active={g.activeInHierarchy} position=({p.x:0.##}, {p.y:0.##}, {p.z:0.##}) angle={Mathf.Atan2(x.y, x.x) * Mathf.Rad2Deg:0.#} tag={g.tag}");
             foreach (var c in g.GetComponentsInChildren<Component>(true).Where(c => c.gameObject == g))
                 switch (c)
                 {
@@ -131,6 +131,12 @@ static class Program
                     case Scrollbar s: Console.WriteLine($"  Scrollbar: size={s.size:0.###}"); break;
                     case AudioSource a: Console.WriteLine($"  AudioSource: playing={a.isPlaying}"); break;
                     case SpriteRenderer r: Console.WriteLine($"  SpriteRenderer: sprite={r.sprite?.name} enabled={r.enabled}"); break;
+                    case Rigidbody2D r: Console.WriteLine($"  Rigidbody2D: velocity={r.velocity} kinematic={r.isKinematic}"); break;
+                    case ParticleSystem ps: Console.WriteLine($"  ParticleSystem: playing={ps.isPlaying}"); break;
+                    case MonoBehaviour m when m.GetType().Assembly == typeof(Init_Controller).Assembly:
+                        var fields = m.GetType().GetFields().Where(f => f.FieldType.IsPrimitive || f.FieldType == typeof(string));
+                        Console.WriteLine($"  {m.GetType().Name}: " + string.Join(" ", fields.Select(f => f.Name + "=" + f.GetValue(m))));
+                        break;
                 }
         }
     }

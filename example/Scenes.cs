@@ -197,7 +197,7 @@ static class Scenes
         var L_arm = Obj("L_arm", root, true, 0, 3.2f).transform;
         var L_arm_part = Part("L_arm_part", L_arm.gameObject, 0, 0);
         var bow = Part("Bow", L_arm_part.gameObject, 0, -1.5f);
-        var bow_point = Obj("Bow_Point", bow.gameObject, true, 0, -0.5f).transform;
+        var bow_point = Obj("Bow_Point", bow.gameObject, true, 0.5f, -0.5f).transform;
         var parts = (R_arm, L_arm, R_arm_part: R_arm_part.transform, L_arm_part: L_arm_part.transform, head, bow: bow.transform, bow_point,
             spr: R_arm_part.gameObject.AddComponent<SpriteRenderer>(), bowstring: bow.gameObject.AddComponent<LineRenderer>(), arrow: arrow.gameObject);
         if (enemy)
@@ -372,7 +372,7 @@ static class Scenes
         ai.L_arm = Obj("L_arm", ai.gameObject, true, 0, 3.2f).transform;
         ai.L_arm_part = Obj("L_arm_part", ai.L_arm.gameObject).transform;
         ai.bow = Obj("Bow", ai.L_arm_part.gameObject, true, 0, -1.5f).transform;
-        ai.bow_point = Obj("Bow_Point", ai.bow.gameObject, true, 0, -0.5f).transform;
+        ai.bow_point = Obj("Bow_Point", ai.bow.gameObject, true, 0.5f, -0.5f).transform;
         foreach (var part in new[] { ai.R_arm_part, ai.L_arm_part, ai.bow, ai.arrow.transform })
             part.gameObject.AddComponent<Rigidbody2D>().simulated = false;
         ai.R_arm_part.gameObject.AddComponent<HingeJoint2D>().enabled = false;
@@ -386,10 +386,64 @@ static class Scenes
         return value;
     }
 
-    /// <summary>The local two-player mode.</summary>
+    /// <summary>
+    /// The local two-player mode: player 1 on the left with the plain bow, player 2 on the right
+    /// with the three-arrow weapon (5) for two shots; the pause menu with its settings.
+    /// </summary>
     static void TwoPlayers()
     {
         Camera();
         Obj("ExitScript").AddComponent<ExitScript>();
+        var music = Obj("BackgroundMusic");
+        music.AddComponent<AudioSource>();
+        music.AddComponent<BackgroundMusic>();
+        var background = Obj("Background").AddComponent<Background>();
+        background.backgrounds = new[] { Obj("Background_1", background.gameObject) };
+        Obj("Inventory").AddComponent<PlayerInventory>();
+        var pause = Obj("Pause_UI").AddComponent<PauseGame>();
+        pause.pause_panel = Obj("Pause_Panel", pause.gameObject, false);
+        pause.Shading = Obj("Shading", pause.gameObject, false);
+        pause.score_text = Obj("Score_Text", pause.gameObject);
+        pause.pause_button = Obj("Pause_Button", pause.gameObject);
+        (pause.sound_img, pause.music_img, pause.background_text) = (Picture("Sound", pause.pause_panel), Picture("Music", pause.pause_panel), Label("Background_Text", pause.pause_panel));
+
+        var arrow = Obj("Arrow");
+        arrow.AddComponent<Rigidbody2D>();
+        arrow.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
+        var power_arrow = Object.Instantiate(arrow);
+        power_arrow.name = "Power_Arrow";
+        var link = Obj("Weapons").AddComponent<LinkingScriptForWeapons>();
+        for (int player = 1; player <= 2; player++)
+        {
+            var weapon = Obj("Weapon_" + player, link.gameObject).AddComponent<CurrentWeapon_TwoPlayers>();
+            if (player == 1) link.CurrentWeapon_TwoPlayers_1 = weapon;
+            else (link.CurrentWeapon_TwoPlayers_2, weapon.current_weapon_id, weapon.arrows_count) = (weapon, 5, 2);
+            var archer = Obj("Archer_" + player, null, true, player == 1 ? -18 : 18, -9.3f);
+            var bow = archer.AddComponent<PlayerAimingBow_TwoPlayer>();
+            var controller = archer.AddComponent<PlayerWeaponController_TwoPlayers>();
+            (controller.player_number, controller.aiming_bow, bow.player_weapon_controller) = (player, bow, controller);
+            controller.lunching_arrow_sound = new[] { Clip("launch") };
+            controller.energy_shield = Obj("Energy_Shield_" + player, archer, true, player == 1 ? 2 : -2, 2).AddComponent<EnergyShield>();
+            (bow.base_arrow_holding_time, bow.second_base_arrow_holding_time) = (1, 1);
+            bow.head = Obj("Head", archer, true, 0, 4.2f).transform;
+            bow.R_arm = Obj("R_arm", archer, true, 0, 3.2f).transform;
+            bow.R_arm_part = Obj("R_arm_part", bow.R_arm.gameObject).transform;
+            bow.arrow = Obj("Held_Arrow", bow.R_arm.gameObject, false, 0, -2);
+            bow.arrow_for_2d_player = Obj("Arrow_For_Player_2", bow.R_arm.gameObject).transform;
+            bow.arrow.transform.localRotation = bow.arrow_for_2d_player.localRotation = Quaternion.Euler(0, 0, -90);
+            bow.L_arm = Obj("L_arm", archer, true, 0, 3.2f).transform;
+            bow.L_arm_part = Obj("L_arm_part", bow.L_arm.gameObject).transform;
+            bow.bow = Obj("Bow", bow.L_arm_part.gameObject, true, 0, -1.5f).transform;
+            bow.bow_point = Obj("Bow_Point", bow.bow.gameObject, true, 0.5f, -0.5f).transform;
+            foreach (var part in new[] { bow.R_arm_part, bow.L_arm_part, bow.bow, bow.arrow.transform })
+                part.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
+            bow.R_arm_part.gameObject.AddComponent<HingeJoint2D>().enabled = false;
+            bow.R_arm_spr_rnd = bow.R_arm_part.gameObject.AddComponent<SpriteRenderer>();
+            bow.bowstring = bow.bow.gameObject.AddComponent<LineRenderer>();
+            bow.bullets = new[] { arrow, arrow, arrow, arrow, arrow, arrow };
+            bow.power_bullets = new[] { power_arrow, power_arrow, power_arrow, power_arrow, power_arrow, power_arrow };
+        }
+        EngineHost.MakePrefab(arrow);
+        EngineHost.MakePrefab(power_arrow);
     }
 }

@@ -233,7 +233,7 @@ public class SingleTests
     {
         using var phone = Level();
         phone.Send("wait 1.2");
-        var angle = float.Parse(phone.Send("show AI_Archer/R_arm").Split("angle=")[1].Trim(), CultureInfo.InvariantCulture);
+        var angle = float.Parse(phone.Send("show AI_Archer/R_arm").Split("angle=")[1].Split(" ")[0], CultureInfo.InvariantCulture);
         Assert.InRange(angle + 90, -60, -5);
         phone.Send("wait 3");
         int fired = Xs(phone.Send("show AI_Arrow(Clone)")).Length;
