@@ -143,6 +143,27 @@ static class Scenes
     }
 
     /// <summary>
+    /// The arms of an archer: the drawing arm with its hand and the held arrow, the bow arm with
+    /// the bow, its string and its point. Each moving part has a body that setup readies.
+    /// </summary>
+    static (Transform R_arm, Transform L_arm, Transform R_arm_part, Transform L_arm_part, Transform head, Transform bow, Transform bow_point,
+        SpriteRenderer spr, LineRenderer bowstring, GameObject arrow) Arms(GameObject root, Transform head, System.Action<Rigidbody2D> setup)
+    {
+        var R_arm = Obj("R_arm", root, true, 0, 3.2f).transform;
+        var R_arm_part = Obj("R_arm_part", R_arm.gameObject).transform;
+        var arrow = Obj("Held_Arrow", R_arm.gameObject, false, 0, -2);
+        arrow.transform.localRotation = Quaternion.Euler(0, 0, -90);
+        var L_arm = Obj("L_arm", root, true, 0, 3.2f).transform;
+        var L_arm_part = Obj("L_arm_part", L_arm.gameObject).transform;
+        var bow = Obj("Bow", L_arm_part.gameObject, true, 0, -1.5f).transform;
+        var bow_point = Obj("Bow_Point", bow.gameObject, true, 0.5f, -0.5f).transform;
+        foreach (var part in new[] { R_arm_part, L_arm_part, bow, arrow.transform }) setup(part.gameObject.AddComponent<Rigidbody2D>());
+        R_arm_part.gameObject.AddComponent<HingeJoint2D>().enabled = false;
+        return (R_arm, L_arm, R_arm_part, L_arm_part, head, bow, bow_point,
+            R_arm_part.gameObject.AddComponent<SpriteRenderer>(), bow.gameObject.AddComponent<LineRenderer>(), arrow);
+    }
+
+    /// <summary>
     /// An archer facing right for the local player (tag "Player") or the enemy (tag "Enemy"): a
     /// body and a one-shot head to hit, arms that aim, a bow with its string and the held arrow.
     /// </summary>
@@ -151,11 +172,9 @@ static class Scenes
         var root = Obj(enemy ? "Enemy_archer" : "Player");
         var blood = new[] { Effect<Transform>("blood").gameObject };
         var headshot = Effect<ParticleSystem>("headshot");
-        Rigidbody2D Part(string name, GameObject parent, float x, float y) =>
-            Obj(name, parent, true, x, y).AddComponent<Rigidbody2D>().Also(r => r.isKinematic = true);
         Transform Zone(string name, float y, float size, float damage)
         {
-            var part = Part(name, root, 0, y);
+            var part = Obj(name, root, true, 0, y).AddComponent<Rigidbody2D>().Also(r => r.isKinematic = true);
             part.tag = enemy ? "Enemy" : "Player";
             part.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(size, name == "Body" ? 3 : size);
             if (enemy)
@@ -188,18 +207,7 @@ static class Scenes
         }
         var body = Zone("Body", 2, 1.2f, 2);
         var head = Zone("Head", 4.2f, 1, 4);
-        var R_arm = Obj("R_arm", root, true, 0, 3.2f).transform;
-        var R_arm_part = Part("R_arm_part", R_arm.gameObject, 0, 0);
-        R_arm_part.gameObject.AddComponent<HingeJoint2D>().enabled = false;
-        var arrow = Part("Held_Arrow", R_arm.gameObject, 0, -2);
-        arrow.transform.localRotation = Quaternion.Euler(0, 0, -90);
-        arrow.gameObject.SetActive(false);
-        var L_arm = Obj("L_arm", root, true, 0, 3.2f).transform;
-        var L_arm_part = Part("L_arm_part", L_arm.gameObject, 0, 0);
-        var bow = Part("Bow", L_arm_part.gameObject, 0, -1.5f);
-        var bow_point = Obj("Bow_Point", bow.gameObject, true, 0.5f, -0.5f).transform;
-        var parts = (R_arm, L_arm, R_arm_part: R_arm_part.transform, L_arm_part: L_arm_part.transform, head, bow: bow.transform, bow_point,
-            spr: R_arm_part.gameObject.AddComponent<SpriteRenderer>(), bowstring: bow.gameObject.AddComponent<LineRenderer>(), arrow: arrow.gameObject);
+        var parts = Arms(root, head, r => r.isKinematic = true);
         if (enemy)
         {
             var r = root.GetComponent<Game_EnemyReceiver>();
@@ -365,19 +373,8 @@ static class Scenes
         bullet.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
         var ai = Obj("AI_Archer", null, true, 18, -9.3f).AddComponent<EnemyAiming>();
         ai.bullet = EngineHost.MakePrefab(bullet);
-        ai.head = Obj("Head", ai.gameObject, true, 0, 4.2f).transform;
-        ai.R_arm = Obj("R_arm", ai.gameObject, true, 0, 3.2f).transform;
-        ai.R_arm_part = Obj("R_arm_part", ai.R_arm.gameObject).transform;
-        ai.arrow = Obj("Held_Arrow", ai.R_arm.gameObject, false, 0, -2);
-        ai.L_arm = Obj("L_arm", ai.gameObject, true, 0, 3.2f).transform;
-        ai.L_arm_part = Obj("L_arm_part", ai.L_arm.gameObject).transform;
-        ai.bow = Obj("Bow", ai.L_arm_part.gameObject, true, 0, -1.5f).transform;
-        ai.bow_point = Obj("Bow_Point", ai.bow.gameObject, true, 0.5f, -0.5f).transform;
-        foreach (var part in new[] { ai.R_arm_part, ai.L_arm_part, ai.bow, ai.arrow.transform })
-            part.gameObject.AddComponent<Rigidbody2D>().simulated = false;
-        ai.R_arm_part.gameObject.AddComponent<HingeJoint2D>().enabled = false;
-        ai.R_arm_spr_rnd = ai.R_arm_part.gameObject.AddComponent<SpriteRenderer>();
-        ai.bowstring = ai.bow.gameObject.AddComponent<LineRenderer>();
+        (ai.R_arm, ai.L_arm, ai.R_arm_part, ai.L_arm_part, ai.head, ai.bow, ai.bow_point, ai.R_arm_spr_rnd, ai.bowstring, ai.arrow) =
+            Arms(ai.gameObject, Obj("Head", ai.gameObject, true, 0, 4.2f).transform, r => r.simulated = false);
     }
 
     static T Also<T>(this T value, System.Action<T> change)
@@ -425,21 +422,10 @@ static class Scenes
             controller.lunching_arrow_sound = new[] { Clip("launch") };
             controller.energy_shield = Obj("Energy_Shield_" + player, archer, true, player == 1 ? 2 : -2, 2).AddComponent<EnergyShield>();
             (bow.base_arrow_holding_time, bow.second_base_arrow_holding_time) = (1, 1);
-            bow.head = Obj("Head", archer, true, 0, 4.2f).transform;
-            bow.R_arm = Obj("R_arm", archer, true, 0, 3.2f).transform;
-            bow.R_arm_part = Obj("R_arm_part", bow.R_arm.gameObject).transform;
-            bow.arrow = Obj("Held_Arrow", bow.R_arm.gameObject, false, 0, -2);
+            (bow.R_arm, bow.L_arm, bow.R_arm_part, bow.L_arm_part, bow.head, bow.bow, bow.bow_point, bow.R_arm_spr_rnd, bow.bowstring, bow.arrow) =
+                Arms(archer, Obj("Head", archer, true, 0, 4.2f).transform, r => r.isKinematic = true);
             bow.arrow_for_2d_player = Obj("Arrow_For_Player_2", bow.R_arm.gameObject).transform;
-            bow.arrow.transform.localRotation = bow.arrow_for_2d_player.localRotation = Quaternion.Euler(0, 0, -90);
-            bow.L_arm = Obj("L_arm", archer, true, 0, 3.2f).transform;
-            bow.L_arm_part = Obj("L_arm_part", bow.L_arm.gameObject).transform;
-            bow.bow = Obj("Bow", bow.L_arm_part.gameObject, true, 0, -1.5f).transform;
-            bow.bow_point = Obj("Bow_Point", bow.bow.gameObject, true, 0.5f, -0.5f).transform;
-            foreach (var part in new[] { bow.R_arm_part, bow.L_arm_part, bow.bow, bow.arrow.transform })
-                part.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
-            bow.R_arm_part.gameObject.AddComponent<HingeJoint2D>().enabled = false;
-            bow.R_arm_spr_rnd = bow.R_arm_part.gameObject.AddComponent<SpriteRenderer>();
-            bow.bowstring = bow.bow.gameObject.AddComponent<LineRenderer>();
+            bow.arrow_for_2d_player.localRotation = Quaternion.Euler(0, 0, -90);
             bow.bullets = new[] { arrow, arrow, arrow, arrow, arrow, arrow };
             bow.power_bullets = new[] { power_arrow, power_arrow, power_arrow, power_arrow, power_arrow, power_arrow };
         }

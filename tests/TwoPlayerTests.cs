@@ -4,6 +4,14 @@ public class TwoPlayerTests
 {
     static GameHost Game(int bow = 0) => new GameHost("TwoPlayers", null, ("current_bow_id", "int", bow.ToString()));
 
+    /// <summary>A press at x and a drag along the screen's middle to x2, and its release.</summary>
+    static void Shot(GameHost game, int x, int x2)
+    {
+        game.Send($"press {x} 540");
+        game.Send($"move {x2} 540");
+        game.Send($"release {x2} 540");
+    }
+
     [Fact]
     public void Each_player_aims_on_their_half_and_fires_with_a_force_growing_with_the_square_of_the_draw()
     {
@@ -16,14 +24,10 @@ public class TwoPlayerTests
         game.Send("wait 0.02");
         Assert.Contains("velocity=(25.56, -0.2)", game.Send("show Arrow(Clone)"));
         Assert.Contains("Sound: launch", game.Log);
-        game.Send("press 400 540");
-        game.Send("move 0 540");
-        game.Send("release 0 540");
+        Shot(game, 400, 0);
         game.Send("wait 0.02");
         Assert.Contains("velocity=(102.24, -0.2)", game.Send("show Arrow(Clone)"));
-        game.Send("press 1500 540");
-        game.Send("move 1520 540");
-        game.Send("release 1520 540");
+        Shot(game, 1500, 1520);
         Assert.Contains("Held_Arrow: active=False", game.Send("show Archer_2/R_arm/Held_Arrow"));
         Assert.Contains("arrows_count=2", game.Send("show Weapon_2"));
         game.Send("press 1500 540");
@@ -35,9 +39,7 @@ public class TwoPlayerTests
     public void The_special_weapon_fires_three_arrows_tagged_later_until_its_arrows_run_out()
     {
         using var game = Game();
-        game.Send("press 1500 540");
-        game.Send("move 1662 540");
-        game.Send("release 1662 540");
+        Shot(game, 1500, 1662);
         game.Send("wait 0.02");
         var arrows = game.Send("show Arrow(Clone)");
         foreach (var v in new[] { "velocity=(-25.56, -0.2)", "velocity=(-25.56, 7.8)", "velocity=(-25.56, -8.2)" }) Assert.Contains(v, arrows);
@@ -45,9 +47,7 @@ public class TwoPlayerTests
         game.Send("wait 0.16");
         Assert.Equal(4, game.Send("show Arrow(Clone)").Split("tag=e_arrow").Length);
         Assert.Contains("current_weapon_id=5 arrows_count=1", game.Send("show Weapon_2"));
-        game.Send("press 1500 540");
-        game.Send("move 1662 540");
-        game.Send("release 1662 540");
+        Shot(game, 1500, 1662);
         Assert.Contains("current_weapon_id=0 arrows_count=0", game.Send("show Weapon_2"));
     }
 
@@ -67,9 +67,7 @@ public class TwoPlayerTests
         game.Send("release 238 540");
         Assert.Equal(arrows + 1, game.Send("show Power_Arrow(Clone)").Split("Power_Arrow(Clone):").Length);
         Assert.Contains("Sound: PAS_" + bow, game.Log);
-        game.Send("press 400 540");
-        game.Send("move 238 540");
-        game.Send("release 238 540");
+        Shot(game, 400, 238);
         Assert.Contains("Arrow(Clone): active", game.Send("show Arrow(Clone)"));
     }
 
