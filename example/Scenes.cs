@@ -1,5 +1,6 @@
 // The scenes of the game, built in code: the objects, the scripts from src/ on them and the
 // inspector wiring between them. Engine scene files are not written.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using static Build;
@@ -286,6 +287,24 @@ static class Scenes
         return shield;
     }
 
+    /// <summary>The pause menu with its sound, music and background settings, the music and the backgrounds.</summary>
+    static void PauseMenu(GameObject ui, GameObject score_text, int backgrounds)
+    {
+        var music = Obj("BackgroundMusic");
+        music.AddComponent<AudioSource>();
+        music.AddComponent<BackgroundMusic>();
+        var background = Obj("Background").AddComponent<Background>();
+        background.backgrounds = Enumerable.Range(1, backgrounds).Select(i => Obj("Background_" + i, background.gameObject)).ToArray();
+        var pause = ui.AddComponent<PauseGame>();
+        pause.pause_panel = Obj("Pause_Panel", pause.gameObject, false);
+        pause.Shading = Obj("Shading", pause.gameObject, false);
+        pause.score_text = score_text;
+        pause.pause_button = Obj("Pause_Button", pause.gameObject);
+        (pause.sound_img, pause.sound_on, pause.sound_off) = (Picture("Sound", pause.pause_panel), Art("sound_on"), Art("sound_off"));
+        (pause.music_img, pause.music_on, pause.music_off) = (Picture("Music", pause.pause_panel), Art("music_on"), Art("music_off"));
+        pause.background_text = Label("Background_Text", pause.pause_panel);
+    }
+
     /// <summary>
     /// The single-player level: the HUD and score, the game-over canvas, the pause menu, the
     /// protective skills, the inventory, and an AI archer shooting at the player's target.
@@ -296,11 +315,6 @@ static class Scenes
         Obj("ExitScript").AddComponent<ExitScript>();
         Obj("Reset_Button").AddComponent<ResetButton>();
         Obj("Start_Admob").AddComponent<Start_Admob>();
-        var music = Obj("BackgroundMusic");
-        music.AddComponent<AudioSource>();
-        music.AddComponent<BackgroundMusic>();
-        var background = Obj("Background").AddComponent<Background>();
-        background.backgrounds = new[] { Obj("Background_1", background.gameObject), Obj("Background_2", background.gameObject) };
 
         var inventory = Obj("Inventory_Panel").AddComponent<GameInventoryPanel>();
         inventory.player_weapons = inventory.gameObject.AddComponent<PlayerInventory>();
@@ -341,14 +355,7 @@ static class Scenes
         score.total_money_count_text = Label("Total_Money_Text", score.total_money_count.gameObject);
         foreach (var t in new[] { score.new_high_score, score.rewarted_button, score.Rewarted_button_20_coins }) t.localScale = Vector3.zero;
 
-        var pause = game.PausePanel.AddComponent<PauseGame>();
-        pause.pause_panel = Obj("Pause_Panel", pause.gameObject, false);
-        pause.Shading = Obj("Shading", pause.gameObject, false);
-        pause.score_text = game.ScoreText;
-        pause.pause_button = Obj("Pause_Button", pause.gameObject);
-        (pause.sound_img, pause.sound_on, pause.sound_off) = (Picture("Sound", pause.pause_panel), Art("sound_on"), Art("sound_off"));
-        (pause.music_img, pause.music_on, pause.music_off) = (Picture("Music", pause.pause_panel), Art("music_on"), Art("music_off"));
-        pause.background_text = Label("Background_Text", pause.pause_panel);
+        PauseMenu(game.PausePanel, game.ScoreText, 2);
 
         var skills = game.Skills_Canvas.AddComponent<PlayerSkills>();
         skills.SkillsPanel = (RectTransform)Obj("Skills_Panel", game.Skills_Canvas).transform;
@@ -391,18 +398,8 @@ static class Scenes
     {
         Camera();
         Obj("ExitScript").AddComponent<ExitScript>();
-        var music = Obj("BackgroundMusic");
-        music.AddComponent<AudioSource>();
-        music.AddComponent<BackgroundMusic>();
-        var background = Obj("Background").AddComponent<Background>();
-        background.backgrounds = new[] { Obj("Background_1", background.gameObject) };
         Obj("Inventory").AddComponent<PlayerInventory>();
-        var pause = Obj("Pause_UI").AddComponent<PauseGame>();
-        pause.pause_panel = Obj("Pause_Panel", pause.gameObject, false);
-        pause.Shading = Obj("Shading", pause.gameObject, false);
-        pause.score_text = Obj("Score_Text", pause.gameObject);
-        pause.pause_button = Obj("Pause_Button", pause.gameObject);
-        (pause.sound_img, pause.music_img, pause.background_text) = (Picture("Sound", pause.pause_panel), Picture("Music", pause.pause_panel), Label("Background_Text", pause.pause_panel));
+        PauseMenu(Obj("Pause_UI"), Obj("Score_Text"), 1);
 
         var arrow = Obj("Arrow");
         arrow.AddComponent<Rigidbody2D>();
