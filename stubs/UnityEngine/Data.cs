@@ -10,7 +10,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 
@@ -105,7 +104,6 @@ namespace UnityEngine
         readonly Task task;
         public string error { get; private set; }
         public byte[] bytes { get; private set; } = new byte[0];
-        public string text => Encoding.UTF8.GetString(bytes);
         public bool isDone => task.IsCompleted;
 
         public WWW(string url)

@@ -20,7 +20,7 @@ namespace UnityEngine
         static readonly List<(Object obj, float at)> delayedDestroys = new List<(Object, float)>();
         static string pendingScene;
         internal static string activeScene = "";
-        public static float FrameTime = 0.02f;
+        const float FrameTime = 0.02f;
         public static bool QuitRequested { get; internal set; }
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
@@ -62,7 +62,6 @@ namespace UnityEngine
             float dt = FrameTime;
             Time.frameCount++;
             Time.unscaledDeltaTime = dt;
-            Time.unscaledTime += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
 
@@ -282,7 +281,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale = 1;

@@ -30,7 +30,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
         public Rigidbody2D attachedRigidbody => Body;
         internal Rigidbody2D Body
         {
