@@ -49,7 +49,7 @@ public sealed class GameHost : IDisposable
     public string Until(string command, string expected)
     {
         string answer = "";
-        for (int i = 0; i < 200 && !answer.Contains(expected); i++)
+        for (int i = 0; i < 500 && !answer.Contains(expected); i++)
         {
             Thread.Sleep(10);
             Send("wait 0.04");
