@@ -72,12 +72,10 @@ static class Program
     }
 
     /// <summary>Finds a live object by name or by a path of names ("Parent/Child").</summary>
-    static GameObject Find(string path)
-    {
-        var names = path.Split('/');
-        return EngineHost.Objects.FirstOrDefault(g => PathOf(g).EndsWith(path) && g.name == names[^1])
-            ?? throw new ArgumentException("no object " + path);
-    }
+    static GameObject Find(string path) =>
+        EngineHost.Objects.FirstOrDefault(g => Matches(g, path)) ?? throw new ArgumentException("no object " + path);
+
+    static bool Matches(GameObject g, string path) => PathOf(g) == path || PathOf(g).EndsWith("/" + path);
 
     static string PathOf(GameObject g) => g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;
 
@@ -116,7 +114,7 @@ static class Program
 
     static void Show(string name)
     {
-        var found = EngineHost.Objects.Where(o => PathOf(o) == name || PathOf(o).EndsWith("/" + name)).ToList();
+        var found = EngineHost.Objects.Where(o => Matches(o, name)).ToList();
         if (found.Count == 0) ShowClass(name);
         foreach (var g in found)
         {
