@@ -14,6 +14,20 @@ public class MatchTests : OnlineTests
         phone.Send($"release {x:0} {y:0}");
     }
 
+    /// <summary>The test plays the other phone itself over the relay: both search, and the phone enters the match.</summary>
+    StreamWriter Tester(GameHost phone, out StreamReader reader)
+    {
+        var other = new TcpClient("127.0.0.1", port);
+        var writer = new StreamWriter(other.GetStream()) { AutoFlush = true };
+        reader = new StreamReader(other.GetStream());
+        writer.WriteLine("SIGNIN\ttester\tTester");
+        writer.WriteLine("QUICK");
+        SignIn(phone);
+        phone.Send("button Main_UI Button_Click_Find_Opponent");
+        phone.Until("show", "scene: MainGame_2");
+        return writer;
+    }
+
     [Fact]
     public void Setup_shows_both_names_on_their_sides_and_turns_the_right_sides_camera()
     {
@@ -36,14 +50,7 @@ public class MatchTests : OnlineTests
     public void A_newer_version_on_the_other_phone_asks_for_an_update()
     {
         using var phone = Phone("Alice");
-        using var other = new TcpClient("127.0.0.1", port);
-        var writer = new StreamWriter(other.GetStream()) { AutoFlush = true };
-        var reader = new StreamReader(other.GetStream());
-        writer.WriteLine("SIGNIN\ttester\tTester");
-        SignIn(phone);
-        writer.WriteLine("QUICK");
-        phone.Send("button Main_UI Button_Click_Find_Opponent");
-        phone.Until("show", "scene: MainGame_2");
+        var writer = Tester(phone, out var reader);
         phone.Send("wait 0.6");
         string line;
         while (!(line = reader.ReadLine()).StartsWith("MSG")) { }
@@ -126,13 +133,7 @@ public class MatchTests : OnlineTests
     public void A_death_the_shooter_did_not_announce_is_confirmed_so_both_phones_agree()
     {
         using var phone = Phone("Alice");
-        using var other = new TcpClient("127.0.0.1", port);
-        var writer = new StreamWriter(other.GetStream()) { AutoFlush = true };
-        writer.WriteLine("SIGNIN\ttester\tTester");
-        writer.WriteLine("QUICK");
-        SignIn(phone);
-        phone.Send("button Main_UI Button_Click_Find_Opponent");
-        phone.Until("show", "scene: MainGame_2");
+        var writer = Tester(phone, out _);
         var confirmation = Convert.ToBase64String(new byte[] { 4 });
         writer.WriteLine("SEND\t" + confirmation);
         Assert.Contains("\"1\"", phone.Until("show HUD/Score_Right", "\"1\""));
