@@ -129,11 +129,12 @@ static class Scenes
     static T Effect<T>(string name) where T : Component => EngineHost.MakePrefab(Obj(name)).AddComponent<T>();
 
     /// <summary>The arrow: it flies blade first; the line from its tail to its point finds the part it hit.</summary>
-    static GameObject ArrowPrefab()
+    static GameObject ArrowPrefab(float mass = 1, float gravityScale = 1)
     {
         var arrow = Obj("Arrow");
         var controller = arrow.AddComponent<ArrowController>();
         controller.bulletRigidbody = arrow.AddComponent<Rigidbody2D>();
+        (controller.bulletRigidbody.mass, controller.bulletRigidbody.gravityScale) = (mass, gravityScale);
         controller.isFollowTrajectory = true;
         controller.blade = Obj("Blade", arrow, true, 1.5f).transform;
         controller.blade.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
@@ -233,10 +234,11 @@ static class Scenes
         var ground = Obj("Ground", null, true, 0, -10);
         ground.tag = "Ground";
         ground.AddComponent<BoxCollider2D>().size = new Vector2(200, 2);
-        var bullet = ArrowPrefab();
         var game = Obj("Game_Controller").AddComponent<Game_Controller>();
-        game.new_playerSender_prefab = ArcherPrefab(false, bullet);
-        game.new_enemyReceiver_prefab = ArcherPrefab(true, bullet);
+        game.new_playerSender_prefab = ArcherPrefab(false, ArrowPrefab());
+        // The enemy's arrow has the mass er (2) and the gravity scale 3 of the player's shot: a
+        // replay of the sent force flies the same path.
+        game.new_enemyReceiver_prefab = ArcherPrefab(true, ArrowPrefab(2, 3));
         Object.Instantiate(game.new_playerSender_prefab, new Vector3(-18, -9.3f, 0), Quaternion.identity).name = "Player_I_D";
         Object.Instantiate(game.new_enemyReceiver_prefab, new Vector3(18, -9.3f, 0), Quaternion.identity).name = "Enemy_archer_D";
         Set(game, "text_info", Label("Game_Info", game.gameObject));
@@ -333,7 +335,7 @@ static class Scenes
 
         var score = Obj("ScoreController").AddComponent<ScoreController>();
         score.score_text_in_game = game.ScoreText.GetComponent<Text>();
-        score.best_score_text = Label("Best_Score", game.Canvas);
+        score.best_score_text = Label("Best_Score", null);
         var over = score.GameOverCanvas = Obj("Game_Over_Canvas");
         score.score_text_in_game_over_panel = Label("Score", over);
         score.headshots_count_text = Label("Headshots", over);
@@ -413,6 +415,8 @@ static class Scenes
             if (player == 1) link.CurrentWeapon_TwoPlayers_1 = weapon;
             else (link.CurrentWeapon_TwoPlayers_2, weapon.current_weapon_id, weapon.arrows_count) = (weapon, 5, 2);
             var archer = Obj("Archer_" + player, null, true, player == 1 ? -18 : 18, -9.3f);
+            // The body, with the reach of the arms and the bow: arrows hit it.
+            archer.AddComponent<BoxCollider2D>().Also(c => (c.size, c.offset) = (new Vector2(4, 6), new Vector2(0, 3)));
             var bow = archer.AddComponent<PlayerAimingBow_TwoPlayer>();
             var controller = archer.AddComponent<PlayerWeaponController_TwoPlayers>();
             (controller.player_number, controller.aiming_bow, bow.player_weapon_controller) = (player, bow, controller);

@@ -43,6 +43,13 @@ public class PlayerWeaponController_TwoPlayers : MonoBehaviour
         }
     }
 
+    /// <summary>An arrow of the other player's (tagged "e_arrow" once it has left its bow) kills.</summary>
+    void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.tag == "e_arrow" && !aiming_bow.is_Dead)
+            aiming_bow.KillPlayer();
+    }
+
     public void PlayLaunchingArrowSound()
     {
         if (GlobalVariables.sound)

@@ -32,8 +32,9 @@ public class SELNONO_ScenesLoader : MonoBehaviour
     {
         loading_panel.SetActive(show_loading_panel);
         SceneManager.LoadScene(scene_name);
-        // The scene is in on the next frame.
+        // The scene is in on the next frame, and starts with time running.
         yield return null;
+        Time.timeScale = 1;
         loading_panel.SetActive(false);
     }
 }

@@ -230,6 +230,20 @@ public class ScoreController : MonoBehaviour
         Start_Admob.Instance.ShowRewardVideo();
     }
 
+    /// <summary>
+    /// The reward of a watched video: the 20-coin offer gives 20 coins, the regular one doubles
+    /// the coins held.
+    /// </summary>
+    public void GiveReward()
+    {
+        GameInventoryPanel.instance.money_count += coins_less_20 ? 20 : GameInventoryPanel.instance.money_count + GameInventoryPanel.instance.money_count_offset;
+        GameInventoryPanel.instance.SaveInventory();
+        if (coins_less_20)
+            UpdateMoneyCountText_20();
+        else
+            UpdateMoneyCountText();
+    }
+
     void OpenRewardedButoonAfterSeconds()
     {
         rewarted_button.DOScale(1, 0.5F).SetEase(Ease.OutBounce);

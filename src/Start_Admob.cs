@@ -10,6 +10,7 @@ public class Start_Admob : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        reward_video.OnRewarded += () => ScoreController.instance.GiveReward();
         reward_video.Load();
     }
 

@@ -62,6 +62,15 @@ public sealed class GameHost : IDisposable
         return answer;
     }
 
+    /// <summary>How far the scene's time moves during the command.</summary>
+    public float TimeMovedBy(string command)
+    {
+        float Time() => float.Parse(Send("show").Split("time: ")[1].Split(' ')[0], System.Globalization.CultureInfo.InvariantCulture);
+        float before = Time();
+        Send(command);
+        return Time() - before;
+    }
+
     string Answer()
     {
         var until = DateTime.Now.AddSeconds(60);

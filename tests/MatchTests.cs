@@ -112,32 +112,65 @@ public class MatchTests : OnlineTests
     }
 
     [Fact]
-    public void Arrows_stick_in_a_body_part_or_the_ground_and_others_are_gone_after_three_seconds()
+    public void A_shot_flies_the_same_path_on_both_phones_and_arrows_stick_in_a_body_part_or_the_ground_or_go()
     {
-        using var phone = Phone("Alice", "MainGame_2");
-        Shoot(phone, 9);
-        phone.Send("wait 1.5");
-        Assert.Contains("Enemy_archer_D/Body/Arrow(Clone)", phone.Send("show Arrow(Clone)"));
-        Assert.Contains("Enemy_archer_D/Body/blood(Clone)", phone.Send("show blood(Clone)"));
-        Assert.Contains("Sound: impact", phone.Log);
-        Assert.Contains("size=0.5", phone.Send("show HUD/Live_Right"));
-        Shoot(phone, 5);
-        Shoot(phone, 65);
-        phone.Send("wait 3.1");
-        var arrows = phone.Send("show Arrow(Clone)");
-        Assert.Contains("Arrow(Clone): active=True position=(", arrows);
-        Assert.Equal(3, arrows.Split("Arrow(Clone):").Length);
+        var (alice, bob) = Match();
+        using (alice) using (bob)
+        {
+            Shoot(alice, 9);
+            alice.Send("wait 0.02");
+            Assert.Contains("velocity=(50.48, 7.46)", alice.Send("show Arrow(Clone)"));
+            string replay = "";
+            for (int i = 0; i < 200 && !replay.Contains("velocity=(-"); i++)
+            {
+                System.Threading.Thread.Sleep(10);
+                bob.Send("wait 0.02");
+                replay = bob.Send("show Arrow(Clone)");
+            }
+            Assert.Contains("velocity=(-50.48, 7.46)", replay);
+            alice.Send("wait 1.5");
+            bob.Send("wait 1.5");
+            Assert.Contains("Enemy_archer_D/Body/Arrow(Clone)", alice.Send("show Arrow(Clone)"));
+            Assert.Contains("EnemyHP: hp=2", alice.Send("show Enemy_archer_D"));
+            Assert.Contains("Player_I_D/Body/Arrow(Clone)", bob.Send("show Arrow(Clone)"));
+            Assert.Contains("PlayerHP: hp=2", bob.Send("show Player_I_D"));
+            Assert.Contains("Enemy_archer_D/Body/blood(Clone)", alice.Send("show blood(Clone)"));
+            Assert.Contains("Sound: impact", alice.Log);
+            Assert.Contains("size=0.5", alice.Send("show HUD/Live_Right"));
+            Shoot(alice, 5);
+            Shoot(alice, 65);
+            alice.Send("wait 3.1");
+            var arrows = alice.Send("show Arrow(Clone)");
+            Assert.Contains("Arrow(Clone): active=True position=(", arrows);
+            Assert.Equal(3, arrows.Split("Arrow(Clone):").Length);
+        }
     }
 
     [Fact]
-    public void A_death_the_shooter_did_not_announce_is_confirmed_so_both_phones_agree()
+    public void A_head_shot_that_only_the_victims_phone_sees_is_confirmed_so_both_phones_agree()
     {
-        using var phone = Phone("Alice");
-        var writer = Tester(phone, out _);
-        var confirmation = Convert.ToBase64String(new byte[] { 4 });
-        writer.WriteLine("SEND\t" + confirmation);
-        Assert.Contains("\"1\"", phone.Until("show HUD/Score_Right", "\"1\""));
-        Assert.Contains("smile_happy", phone.Send("show Smile"));
+        var (alice, bob) = Match();
+        using (alice) using (bob)
+        {
+            Shoot(alice, 12);
+            alice.Until("show HUD/Score_left", "\"1\"");
+            bob.Until("show HUD/Score_left", "\"1\"");
+            alice.Send("wait 2.5");
+            bob.Send("wait 2.5");
+            // A two-second lob: Bob's archer stands again (4 s) before it lands, Alice's enemy (5 s) not.
+            alice.Send("press 960 540");
+            alice.Send("move 836 300");
+            alice.Send("release 836 300");
+            System.Threading.Thread.Sleep(100);
+            bob.Send("wait 0.1");
+            alice.Send("wait 2.5");
+            Assert.DoesNotContain("Arrow(Clone): active", alice.Send("show Arrow(Clone)"));
+            bob.Send("wait 2.5");
+            Assert.Contains("Player_I_D/Head/Arrow(Clone)", bob.Send("show Arrow(Clone)"));
+            Assert.Contains("\"2\"", alice.Until("show HUD/Score_left", "\"2\""));
+            Assert.Contains("\"2\"", bob.Until("show HUD/Score_left", "\"2\""));
+            Assert.Contains("is_Dead=True", bob.Send("show Player_I_D"));
+        }
     }
 
     [Fact]

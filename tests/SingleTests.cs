@@ -37,9 +37,8 @@ public class SingleTests
         Assert.Contains("Game_Over_Canvas: active=False", phone.Send("show Game_Over_Canvas"));
         phone.Send("wait 0.2");
         var screen = phone.Send("show");
-        foreach (var text in new[] { "Score: \"Score: 13\"", "Headshots: \"x 0\"", "Money: \"25\"", "Accuracy: \" 0%\"" }) Assert.Contains(text, screen);
+        foreach (var text in new[] { "Score: \"Score: 13\"", "Headshots: \"x 0\"", "Money: \"25\"", "Accuracy: \" 0%\"", "Best_Score: \"Best: 13\"" }) Assert.Contains(text, screen);
         foreach (var hidden in new[] { "Canvas", "Skills_Canvas", "Pause_UI", "Inventory_Panel" }) Assert.Contains(hidden + ": active=False", phone.Send("show " + hidden));
-        Assert.Contains("Text: \"Best: 13\"", phone.Send("show Best_Score"));
         Assert.Contains("Play Games: score 13 reported", phone.Log);
         Assert.Contains("Analytics: Single game | Score |  | 13", phone.Log);
         Assert.Contains("deaths_from_first_enemy_count = 1", phone.Send("show GlobalVariables"));
@@ -49,6 +48,9 @@ public class SingleTests
         Assert.Contains("Continue_Price: \"37\"", phone.Send("show"));
         Assert.Contains("Reward_Button: active=True", phone.Send("show Reward_Button"));
         Assert.DoesNotContain("scale", phone.Send("show Reward_Button_20_Coins"));
+        phone.Send("button ScoreController ShowRewardVideo");
+        Assert.Contains("Money: \"50\"", phone.Send("show"));
+        Assert.Contains("money_count = 55", phone.Send("prefs"));
         phone.Send("load MainMenu");
         screen = phone.Send("show");
         Assert.Contains("Best_Score_2: \"Best score: 13\"", screen);
@@ -69,6 +71,8 @@ public class SingleTests
         Assert.Contains("Analytics: Reward | Showed reward button | less than 20 coins", phone.Log);
         phone.Send("button ScoreController ShowRewardVideo");
         Assert.Contains("Ads: rewarded video played", phone.Log);
+        Assert.Contains("Money: \"30\"", phone.Send("show"));
+        Assert.Contains("money_count = 30", phone.Send("prefs"));
     }
 
     [Fact]
@@ -157,6 +161,7 @@ public class SingleTests
         phone.Send("key Escape");
         phone.Send("wait 0.1");
         Assert.Contains("scene: level0", phone.Send("show"));
+        Assert.Equal(1, phone.TimeMovedBy("wait 1"), 3);
         Assert.Contains("is_exit_or_reload = True", phone.Send("show GlobalVariables"));
     }
 

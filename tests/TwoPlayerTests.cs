@@ -1,3 +1,4 @@
+using System.Globalization;
 using Xunit;
 
 public class TwoPlayerTests
@@ -72,20 +73,24 @@ public class TwoPlayerTests
     }
 
     [Fact]
-    public void A_killed_player_stops_aiming_drops_arm_bow_and_arrow_and_lowers_the_shield()
+    public void An_arrow_of_the_other_player_kills_and_the_dead_archer_drops_its_arm_bow_and_arrow()
     {
         using var game = Game();
-        game.Send("button Energy_Shield_1 Activate");
-        Assert.Contains("is_active=True", game.Send("show Energy_Shield_1"));
-        game.Send("button Archer_1 KillPlayer");
-        Assert.Contains("is_active=False", game.Send("show Energy_Shield_1"));
-        game.Send("wait 0.4");
+        Shot(game, 400, 0);
+        game.Send("wait 0.7");
+        Assert.Contains("is_Dead=True", game.Send("show Archer_2"));
+        Assert.Contains("is_Dead=False", game.Send("show Archer_1"));
         Assert.Contains("\nBow: active=True", "\n" + game.Send("show Bow"));
         Assert.Contains("\nHeld_Arrow: active=False", "\n" + game.Send("show Held_Arrow"));
-        Assert.Contains("kinematic=False", game.Send("show Archer_1/R_arm/R_arm_part"));
-        game.Send("press 400 540");
-        game.Send("move 238 540");
-        Assert.Contains("is_Dead=True arrow_is_active=False", game.Send("show Archer_1"));
+        Assert.Contains("kinematic=False", game.Send("show Archer_2/R_arm/R_arm_part"));
+        float ArmHeight() => float.Parse(game.Send("show Archer_2/R_arm/R_arm_part").Split(", ")[1], CultureInfo.InvariantCulture);
+        float fallen = ArmHeight();
+        Shot(game, 400, 0);
+        game.Send("wait 0.4");
+        Assert.True(ArmHeight() < fallen);
+        game.Send("press 1500 540");
+        game.Send("move 1662 540");
+        Assert.Contains("is_Dead=True arrow_is_active=False", game.Send("show Archer_2"));
     }
 
     [Fact]
@@ -101,8 +106,10 @@ public class TwoPlayerTests
         game.Send("button Pause_UI ExitTwoPlayer");
         Assert.DoesNotContain("ExitTwoPlayer", game.Log);
         Assert.Contains("timeScale: 0", game.Send("show"));
+        game.Send("button Pause_UI Pause");
         game.Send("key Escape");
         game.Send("wait 0.02");
         Assert.Contains("scene: Main ", game.Send("show"));
+        Assert.Equal(1, game.TimeMovedBy("wait 1"), 3);
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the mobile ads service: a blank rewarded video that loads at once and, when shown,
-// plays (a line on standard output) and loads the next one.
+// plays (a line on standard output), reports the earned reward and loads the next one.
 using System;
 
 namespace Ads
@@ -7,6 +7,7 @@ namespace Ads
     public class RewardedVideo
     {
         public bool IsLoaded { get; private set; }
+        public event Action OnRewarded;
 
         public void Load() => IsLoaded = true;
 
@@ -14,6 +15,7 @@ namespace Ads
         {
             if (!IsLoaded) return;
             Console.WriteLine("Ads: rewarded video played");
+            OnRewarded?.Invoke();
             Load();
         }
     }
