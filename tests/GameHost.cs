@@ -50,13 +50,13 @@ public sealed class GameHost : IDisposable
     }
 
     /// <summary>Lets time pass until the command's answer holds the expected text (the network is real).</summary>
-    public string Until(string command, string expected)
+    public string Until(string command, string expected, string step = "wait 0.04")
     {
         string answer = "";
         for (int i = 0; i < 500 && !answer.Contains(expected); i++)
         {
             Thread.Sleep(10);
-            Send("wait 0.04");
+            Send(step);
             answer = Send(command);
         }
         return answer;

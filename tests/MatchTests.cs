@@ -120,14 +120,8 @@ public class MatchTests : OnlineTests
             Shoot(alice, 9);
             alice.Send("wait 0.02");
             Assert.Contains("velocity=(50.48, 7.46)", alice.Send("show Arrow(Clone)"));
-            string replay = "";
-            for (int i = 0; i < 200 && !replay.Contains("velocity=(-"); i++)
-            {
-                System.Threading.Thread.Sleep(10);
-                bob.Send("wait 0.02");
-                replay = bob.Send("show Arrow(Clone)");
-            }
-            Assert.Contains("velocity=(-50.48, 7.46)", replay);
+            // Step by step: the first velocity seen is the one after a single step.
+            Assert.Contains("velocity=(-50.48, 7.46)", bob.Until("show Arrow(Clone)", "velocity=(-", "wait 0.02"));
             alice.Send("wait 1.5");
             bob.Send("wait 1.5");
             Assert.Contains("Enemy_archer_D/Body/Arrow(Clone)", alice.Send("show Arrow(Clone)"));
@@ -158,9 +152,7 @@ public class MatchTests : OnlineTests
             alice.Send("wait 2.5");
             bob.Send("wait 2.5");
             // A two-second lob: Bob's archer stands again (4 s) before it lands, Alice's enemy (5 s) not.
-            alice.Send("press 960 540");
-            alice.Send("move 836 300");
-            alice.Send("release 836 300");
+            Shoot(alice, 62.68, 5);
             System.Threading.Thread.Sleep(100);
             bob.Send("wait 0.1");
             alice.Send("wait 2.5");
