@@ -66,6 +66,7 @@ public class Canvas_Invitation_Controller : MonoBehaviour {
     /// time.
     /// </summary>
     bool status_run_panels = true;
+    Tween reset_panel_1;
     /// <summary>
     /// A call that cannot open the panel (stat false, or a panel already up) always takes the hide
     /// path, which unpauses and clears the waiting panel.
@@ -77,6 +78,8 @@ public class Canvas_Invitation_Controller : MonoBehaviour {
             status_run_panels = false;
             Panel_Blocker.SetActive(!status_run_panels);
             isSingl_Plaer_Scene(true);
+            // A reset still pending from the last hiding would overwrite this invitation.
+            reset_panel_1?.Kill();
             // An empty nickname falls back to the default text. Longer names are cut by
             // Get_12_Chars.
             if (nic_name != string.Empty)
@@ -102,7 +105,7 @@ public class Canvas_Invitation_Controller : MonoBehaviour {
             panel_1.DOLocalMove(start_pos, 0.2f).SetEase(Ease.OutBounce);
             // The photo and text reset 1.5 s later, after the 0.2 s slide-out has finished, so the
             // visible panel never changes content.
-            DOVirtual.DelayedCall(1.5f, () => 
+            reset_panel_1 = DOVirtual.DelayedCall(1.5f, () => 
             {
                 someone_photo.sprite = def_someone_photo;
                 someone_text.text = def_someone_text;

@@ -32,7 +32,7 @@ public class EnemyAiming : MonoBehaviour
 		// k is the ratio of the horizontal distance between the arms to the distance from the left
 		// arm to the bow point; RotateHandsAndBow uses it to bend the left arm.
 		float num = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-		float num2 = Mathf.Abs(base.transform.TransformPoint(L_arm.transform.position).x - base.transform.TransformPoint(bow_point.transform.position).x);
+		float num2 = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
 		k = num / num2;
 		target = GameObject.FindGameObjectWithTag("Player").transform;
 		angle = 0f;
@@ -94,8 +94,8 @@ public class EnemyAiming : MonoBehaviour
 			yield return null;
 		}
 		float current_angle = -500f;
-		// The loop ends only once Lerp reaches the exact target angle; the factor is clamped to 1
-		// after 0.5 seconds, which makes that happen.
+		// The loop ends once the target angle is reached; after 0.5 seconds the factor is clamped to
+		// 1 and the angle is set exactly, as Lerp in float may miss it by a last bit.
 		while (current_angle != angle)
 		{
 			float num = (Time.time - startTime) / 0.5f;
@@ -103,7 +103,7 @@ public class EnemyAiming : MonoBehaviour
 			{
 				num = 1f;
 			}
-			current_angle = Mathf.Lerp(previousAngle, angle, num);
+			current_angle = (num < 1f) ? Mathf.Lerp(previousAngle, angle, num) : angle;
 			float current_distance = Mathf.Lerp(0f, distance, num);
 			RotateHandsAndBow(current_angle, current_distance);
 			yield return null;

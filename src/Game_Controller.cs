@@ -265,6 +265,8 @@ public class Game_Controller : MonoBehaviour {
     void LeaveMPGame()
     {
         MultiplayerController.Instance.LeaveGame();
+        // The room is left: no more timeout checks or aim sends.
+        _multiplayerReady = false;
 
         // _multiplayerGame is only true between an exit click and the next Update, so outside that
         // window no scene change is scheduled here.

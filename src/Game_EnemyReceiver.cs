@@ -67,7 +67,7 @@ public class Game_EnemyReceiver : MonoBehaviour
     void Start()
     {
         float distanceOne = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float distanceTwo = Mathf.Abs(transform.TransformPoint(L_arm.transform.position).x - transform.TransformPoint(bow_point.transform.position).x);
+        float distanceTwo = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         // Ratio of arm spacing to the left-arm-to-bow distance; RotateHandsAndBow scales sin(a) by
         // it before Asin, so values over 1 can give NaN near 90 degrees.
         k = distanceOne / distanceTwo;

@@ -50,7 +50,7 @@ public class Game_PlayerSender : MonoBehaviour
 
         // Setting SCALE OF THE BOW after a bug occured in Bow Swing
         float length1 = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float length2 = Mathf.Abs(transform.TransformPoint(L_arm.transform.position).x - transform.TransformPoint(bow_point.transform.position).x);
+        float length2 = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         // k is the ratio of the shoulder-to-shoulder distance to the left-arm-to-bow-point
         // distance, used later in the bow rotation's arcsine.
         k = length1 / length2;
@@ -211,11 +211,11 @@ public class Game_PlayerSender : MonoBehaviour
 
     private void LunchArrow()
     {
-        // A release below the minimum draw fires nothing and leaves the arrow hidden.
-        if (power < 71) return;
-
         arrow.SetActive(false);
         arrow_is_active = false;
+
+        // A release below the minimum draw fires nothing and leaves the arrow hidden.
+        if (power < 71) return;
 
         // Lunching arrows Starting
         GameObject Arrow = Instantiate(bullet, arrow.transform.position, arrow.transform.rotation) as GameObject;
@@ -239,7 +239,7 @@ public class Game_PlayerSender : MonoBehaviour
     private void ResetBowString()
     {
         bowstring.SetPosition(0, new Vector3(-0.40f, 1.38f, 0));
-        bowstring.SetPosition(1, new Vector3(-0.40f, 0.10f, 0));
+        bowstring.SetPosition(1, new Vector3(-0.40f, -0.10f, 0));
         bowstring.SetPosition(2, new Vector3(-0.40f, -1.38f, 0));
     }
 

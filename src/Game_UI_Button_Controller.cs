@@ -324,6 +324,7 @@ public class Game_UI_Button_Controller : MonoBehaviour
 
     private void Show_Treases(){
         time_show_treas = Time.time;
+        time_is_over = false;
         sets_scores_count=0;
         // Cycles the five tree sets 1 to 5 and back; exactly one is active at a time.
         switch(count_show_treass){

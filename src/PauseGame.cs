@@ -74,9 +74,9 @@ public class PauseGame : MonoBehaviour
             score_text.SetActive(false);
             pause_button.SetActive(false);
             Time.timeScale = 1;
-            // Keeps time running for one more second so the panel can appear, then freezes. The
-            // true flag makes the delay count unscaled time, so it still fires.
-            DOVirtual.DelayedCall(1, ()=> { Time.timeScale = 0; }, true);
+            // Keeps time running for one more second so the panel can appear, then freezes unless
+            // the game was resumed meanwhile. The true flag makes the delay count unscaled time.
+            DOVirtual.DelayedCall(1, ()=> { if (isPaused) Time.timeScale = 0; }, true);
         }
         else
         {

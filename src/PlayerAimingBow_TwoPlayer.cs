@@ -94,7 +94,7 @@ public class PlayerAimingBow_TwoPlayer : MonoBehaviour {
         // k is the ratio of the arm spacing to the distance from L_arm to the bow point. Rotating
         // feeds k * sin(angle) into Asin, which returns NaN once that product leaves [-1, 1]. That
         // can happen when k > 1.
-        float b = Mathf.Abs(transform.TransformPoint(L_arm.transform.position).x - transform.TransformPoint(bow_point.transform.position).x);
+        float b = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         k = a / b;
 
         current_arrow_holding_time = base_arrow_holding_time;
@@ -328,7 +328,7 @@ public class PlayerAimingBow_TwoPlayer : MonoBehaviour {
     public void ResetBowString ()
     {
         bowstring.SetPosition(0, new Vector3(-0.4f, 1.38f, 0f));
-        bowstring.SetPosition(1, new Vector3(-0.4f, 0.1f, 0f));
+        bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0f));
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0f));
     }
 

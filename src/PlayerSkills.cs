@@ -48,7 +48,7 @@ public class PlayerSkills : MonoBehaviour
     void Start()
     {
         if(!GlobalVariables.player_potision)
-            SkillsPanel.localScale = new Vector2(-1, 1);
+            SkillsPanel.localScale = new Vector3(-1, 1, 1);
 
         Init();
     }

@@ -121,6 +121,11 @@ public class SingleTests
         phone.Send("button Canvas_Invitation Click_Button_Close false");
         Assert.Contains("timeScale: 1", phone.Send("show"));
         Assert.Contains("Pause_Panel: active=False", phone.Send("show Pause_Panel"));
+        // Closed within the second, the panel leaves the level running.
+        phone.Send("button Canvas_Invitation test");
+        phone.Send("button Canvas_Invitation Click_Button_Close false");
+        phone.Send("wait 1.1");
+        Assert.Contains("timeScale: 1", phone.Send("show"));
     }
 
     [Fact]

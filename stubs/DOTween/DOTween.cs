@@ -1,7 +1,7 @@
 // Stand-in for the DOTween tweening library (DG.Tweening): delayed calls and the tween shortcuts the
-// game calls, with easing and completion callbacks, advanced every frame by a persistent updater
-// object, in scaled time unless a delayed call asks for unscaled time. A tween whose target is
-// destroyed is dropped.
+// game calls, with easing, completion callbacks and kills, advanced every frame by a persistent
+// updater object, in scaled time unless a delayed call asks for unscaled time. A tween whose target
+// is destroyed is dropped.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,6 +22,7 @@ namespace DG.Tweening
         internal UnityEngine.Object target;
         internal Action<float> apply;
         internal TweenCallback onComplete;
+        bool killed;
 
         internal Tween()
         {
@@ -30,11 +31,13 @@ namespace DG.Tweening
 
         public Tween SetEase(Ease e) { ease = e; return this; }
         public Tween OnComplete(TweenCallback action) { onComplete = action; return this; }
+        /// <summary>Drops the tween: it neither moves on nor completes.</summary>
+        public void Kill() => killed = true;
 
         /// <summary>Moves the tween on; true once it has ended.</summary>
         internal bool Advance(float dt)
         {
-            if (target is object && !target) return true;
+            if (killed || target is object && !target) return true;
             elapsed += dt;
             float t = duration <= 0 ? 1 : Mathf.Clamp01(elapsed / duration);
             apply?.Invoke(ease == Ease.OutBounce ? Bounce(t) : t);
