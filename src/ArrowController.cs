@@ -25,7 +25,7 @@ public class ArrowController : MonoBehaviour
 			if (!isStack)
 			{
 				Send_Massage_Opponent_for_him_step();
-				Object.Destroy(base.gameObject);
+				Object.Destroy(gameObject);
 			}
 		});
 	}
@@ -35,9 +35,8 @@ public class ArrowController : MonoBehaviour
 		// angle 0.
 		if (!isStack && isFollowTrajectory && bulletRigidbody.velocity.magnitude != 0f)
 		{
-			// 57.29578 converts radians to degrees, since MoveRotation takes degrees; a velocity
-			// of (1, 1) gives 45.
-			float z = Mathf.Atan2(bulletRigidbody.velocity.y, bulletRigidbody.velocity.x) * 57.29578f;
+			// MoveRotation takes degrees; a velocity of (1, 1) gives 45.
+			float z = Mathf.Atan2(bulletRigidbody.velocity.y, bulletRigidbody.velocity.x) * Mathf.Rad2Deg;
 			bulletRigidbody.MoveRotation(z);
 		}
 	}
@@ -57,7 +56,7 @@ public class ArrowController : MonoBehaviour
 			}
 			// Disabling the child collider and the simulation freezes the arrow where it landed;
 			// sortingOrder -2 draws it behind the ground.
-			base.GetComponentInChildren<Collider2D>().enabled = false;
+			GetComponentInChildren<Collider2D>().enabled = false;
 			bulletRigidbody.simulated = false;
 			blade_spr_rnd.sortingOrder = -2;
 			Send_Massage_Opponent_for_him_step();
@@ -81,48 +80,48 @@ public class ArrowController : MonoBehaviour
 	{
 		// The linecast from the arrow to its point picks the body part the tip actually touched,
 		// not just the trigger that fired.
-		RaycastHit2D[] array = Physics2D.LinecastAll(base.transform.position, point.position);
-		for (int i = 0; i < array.Length; i++)
+		RaycastHit2D[] hits = Physics2D.LinecastAll(transform.position, point.position);
+		for (int i = 0; i < hits.Length; i++)
 		{
-			if (!(array[i].collider == null) && array[i].collider.tag == "Player")
+			if (hits[i].collider != null && hits[i].collider.tag == "Player")
 			{
 				if (!isStack)
 				{
 					isStack = true;
 					isFollowTrajectory = false;
-					base.GetComponentInChildren<Collider2D>().enabled = false;
+					GetComponentInChildren<Collider2D>().enabled = false;
 				}
 				bulletRigidbody.simulated = false;
 				blade_spr_rnd.sortingOrder = -2;
 				// Parenting makes the stuck arrow follow the body part as it moves or falls.
-				base.transform.SetParent(array[i].collider.transform);
-				array[i].collider.GetComponent<PlayerCriticalPoint>().TakeHit(blade, bulletRigidbody.rotation);
-				GameObject obj = Object.Instantiate(mini_explosion, array[i].point, base.transform.rotation);
+				transform.SetParent(hits[i].collider.transform);
+				hits[i].collider.GetComponent<PlayerCriticalPoint>().TakeHit(blade, bulletRigidbody.rotation);
+				GameObject explosion = Object.Instantiate(mini_explosion, hits[i].point, transform.rotation);
 				// The hit flash lasts only 0.04 seconds.
-				Object.Destroy(obj, 0.04f);
+				Object.Destroy(explosion, 0.04f);
 				break;
 			}
 		}
 	}
 	void CollideWithEnemy(Collider2D other)
 	{
-		 RaycastHit2D[] array = Physics2D.LinecastAll(base.transform.position, point.position);
-		for (int i = 0; i < array.Length; i++)
+		RaycastHit2D[] hits = Physics2D.LinecastAll(transform.position, point.position);
+		for (int i = 0; i < hits.Length; i++)
 		{
-			if (!(array[i].collider == null) && array[i].collider.tag == "Enemy")
+			if (hits[i].collider != null && hits[i].collider.tag == "Enemy")
 			{
 				if (!isStack)
 				{
 					isStack = true;
 					isFollowTrajectory = false;
-					base.GetComponentInChildren<Collider2D>().enabled = false;
+					GetComponentInChildren<Collider2D>().enabled = false;
 				}
 				bulletRigidbody.simulated = false;
 				blade_spr_rnd.sortingOrder = -2;
-				base.transform.SetParent(array[i].collider.transform);
-				array[i].collider.GetComponent<EnemyCriticalPoint>().TakeHit(blade, bulletRigidbody.rotation);
-				GameObject obj = Object.Instantiate(mini_explosion, array[i].point, base.transform.rotation);
-				Object.Destroy(obj, 0.04f);
+				transform.SetParent(hits[i].collider.transform);
+				hits[i].collider.GetComponent<EnemyCriticalPoint>().TakeHit(blade, bulletRigidbody.rotation);
+				GameObject explosion = Object.Instantiate(mini_explosion, hits[i].point, transform.rotation);
+				Object.Destroy(explosion, 0.04f);
 				break;
 			}
 		}
@@ -130,13 +129,13 @@ public class ArrowController : MonoBehaviour
 	void CollideWithGround()
 	{
 		// A zero direction makes this a check for overlap at the blade, with radius 0.12.
-		RaycastHit2D raycastHit2D = Physics2D.CircleCast(blade.position, 0.12f, Vector2.zero);
-		if (raycastHit2D.collider == null)
+		RaycastHit2D hit = Physics2D.CircleCast(blade.position, 0.12f, Vector2.zero);
+		if (hit.collider == null)
 		{
-			base.transform.localScale *= 2f;
+			transform.localScale *= 2f;
 			Time.timeScale = 0f;
 		}
-		else if (raycastHit2D.collider.tag == "Ground")
+		else if (hit.collider.tag == "Ground")
 		{
 			bulletRigidbody.simulated = false;
 			blade_spr_rnd.sortingOrder = -2;
@@ -145,16 +144,16 @@ public class ArrowController : MonoBehaviour
 	void OnEnable()
 	{
 		// Every live arrow subscribes, so a single Kill_all_arrow event clears the whole field.
-		Game_Send_Massage_Controller.Kill_all_arrow += new Game_Send_Massage_Controller.MyEvent2(Kill_arrow);
+		Game_Send_Massage_Controller.Kill_all_arrow += Kill_arrow;
 	}
 	 
 	void OnDisable()
 	{
-		Game_Send_Massage_Controller.Kill_all_arrow -= new Game_Send_Massage_Controller.MyEvent2(Kill_arrow);
+		Game_Send_Massage_Controller.Kill_all_arrow -= Kill_arrow;
 	}
 	void Kill_arrow()
 	{
-		Object.Destroy(base.gameObject);
+		Object.Destroy(gameObject);
 	}
 	void Send_Massage_Opponent_for_him_step()
 	{

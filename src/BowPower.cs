@@ -24,7 +24,7 @@ public class BowPower : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            var tl = DOVirtual.DelayedCall(0.1f, delegate
+            DOVirtual.DelayedCall(0.1f, delegate
             {
             });
         }
@@ -47,9 +47,9 @@ public class BowPower : MonoBehaviour
     {
         float max_power_count = 16.7f;
 
-        float power_count_454456 = power_count * max_power_count;
+        float power_percent = power_count * max_power_count;
 
-        float round_power = (float)Math.Round(power_count_454456, 0);
+        float round_power = (float)Math.Round(power_percent, 0);
         power.text = "" + round_power + "%";
         power.enabled = true;
        

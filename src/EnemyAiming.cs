@@ -31,9 +31,9 @@ public class EnemyAiming : MonoBehaviour
 	{
 		// k is the ratio of the horizontal distance between the arms to the distance from the left
 		// arm to the bow point; RotateHandsAndBow uses it to bend the left arm.
-		float num = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-		float num2 = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
-		k = num / num2;
+		float distanceOne = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
+		float distanceTwo = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
+		k = distanceOne / distanceTwo;
 		target = GameObject.FindGameObjectWithTag("Player").transform;
 		angle = 0f;
 		bowstring.positionCount = 3;
@@ -54,28 +54,28 @@ public class EnemyAiming : MonoBehaviour
 		{
 			return;
 		}
-		arrow.SetActive(value: true);
+		arrow.SetActive(true);
 		previousAngle = angle;
-		arrow.SetActive(value: true);
+		arrow.SetActive(true);
 		float x = target.position.x;
 		float y = target.position.y;
-		float x2 = base.transform.position.x;
-		float y2 = base.transform.position.y;
-		Vector2 vector = new Vector2(x2 - x, y2 - y);
-		vector.Normalize();
-		float num = Mathf.Asin(vector.y) * 57.29578f;
+		float x2 = transform.position.x;
+		float y2 = transform.position.y;
+		Vector2 direction = new Vector2(x2 - x, y2 - y);
+		direction.Normalize();
+		float target_angle = Mathf.Asin(direction.y) * Mathf.Rad2Deg;
 		// The angle is random but kept at least 5 degrees below the direction toward the target,
 		// and no lower than -60.
-		angle = Random.Range(-60f, num - 5f);
-		float num2 = x - x2;
-		// From projectile motion with g = 9.81: num3 is the squared flight time needed to reach
-		// the target's x at this angle. If the angle keeps the path from reaching the target, num3
-		// is negative and the Sqrt gives NaN.
-		float num3 = 2f * (y2 + (x - x2) * Mathf.Tan(angle * 0.017453292f) - y) / 9.81f;
-		float num4 = Mathf.Sqrt(num3);
+		angle = Random.Range(-60f, target_angle - 5f);
+		float distance_x = x - x2;
+		// From projectile motion with g = 9.81: flight_time_squared is the squared flight time
+		// needed to reach the target's x at this angle. If the angle keeps the path from reaching
+		// the target, it is negative and the Sqrt gives NaN.
+		float flight_time_squared = 2f * (y2 + (x - x2) * Mathf.Tan(angle * Mathf.Deg2Rad) - y) / 9.81f;
+		float flight_time = Mathf.Sqrt(flight_time_squared);
 		// Launch speed = horizontal distance / flight time / cos(angle). Example: 10 units in 2 s
 		// at 0 degrees gives 5.
-		power = num2 / num4 / Mathf.Cos(angle * 0.017453292f);
+		power = distance_x / flight_time / Mathf.Cos(angle * Mathf.Deg2Rad);
 		// Bow draw is a sixth of the power, capped at 6.
 		distance = power / 6f;
 		if (distance > 6f)
@@ -98,13 +98,13 @@ public class EnemyAiming : MonoBehaviour
 		// 1 and the angle is set exactly, as Lerp in float may miss it by a last bit.
 		while (current_angle != angle)
 		{
-			float num = (Time.time - startTime) / 0.5f;
-			if (num > 1f)
+			float progress = (Time.time - startTime) / 0.5f;
+			if (progress > 1f)
 			{
-				num = 1f;
+				progress = 1f;
 			}
-			current_angle = (num < 1f) ? Mathf.Lerp(previousAngle, angle, num) : angle;
-			float current_distance = Mathf.Lerp(0f, distance, num);
+			current_angle = (progress < 1f) ? Mathf.Lerp(previousAngle, angle, progress) : angle;
+			float current_distance = Mathf.Lerp(0f, distance, progress);
 			RotateHandsAndBow(current_angle, current_distance);
 			yield return null;
 		}
@@ -128,16 +128,16 @@ public class EnemyAiming : MonoBehaviour
 		R_arm.rotation = Quaternion.AngleAxis(a, Vector3.forward);
 		a -= -90f;
 		// By the law of sines with ratio k, this gives the left-arm angle that keeps both hands on
-		// the bow. Asin gives NaN if |num| > 1.
-		float num = k * Mathf.Sin(a * 0.017453292f);
-		float num2 = Mathf.Asin(num) * 57.29578f;
-		float num3 = 180f - num2 - a;
-		num3 -= 90f;
-		L_arm.rotation = Quaternion.AngleAxis(0f - num3, Vector3.forward);
+		// the bow. Asin gives NaN if |lineADistance_1| > 1.
+		float lineADistance_1 = k * Mathf.Sin(a * Mathf.Deg2Rad);
+		float angleN = Mathf.Asin(lineADistance_1) * Mathf.Rad2Deg;
+		float angleK = 180f - angleN - a;
+		angleK -= 90f;
+		L_arm.rotation = Quaternion.AngleAxis(-angleK, Vector3.forward);
 		offset = R_arm.InverseTransformPoint(bow_point.position).y + 1.607f;
 		// The draw hand moves back by a quarter of the draw distance; 1.607 matches the value used
 		// in Reset_R_arm_part.
-		R_arm_part.localPosition = new Vector2(0f, offset + (0f - d) / 4f);
+		R_arm_part.localPosition = new Vector2(0f, offset - d / 4f);
 		if (R_arm_part.localPosition.y > 0.029f)
 		{
 			R_arm_spr_rnd.enabled = false;
@@ -146,7 +146,7 @@ public class EnemyAiming : MonoBehaviour
 		{
 			R_arm_spr_rnd.enabled = true;
 		}
-		bow.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -(90f + num2)));
+		bow.localRotation = Quaternion.Euler(new Vector3(0f, 0f, -(90f + angleN)));
 		bowstring.SetPosition(1, new Vector3(-0.4f + d / 4f, 0.1f, 0f));
 	}
 	void LaunchingArrow()
@@ -155,13 +155,13 @@ public class EnemyAiming : MonoBehaviour
 		{
 			return;
 		}
-		arrow.SetActive(value: false);
-		float x = Mathf.Cos(angle * 0.017453292f);
-		float y = Mathf.Sin(angle * 0.017453292f);
-		GameObject obj = Object.Instantiate(bullet, arrow.transform.position, arrow.transform.rotation);
+		arrow.SetActive(false);
+		float x = Mathf.Cos(angle * Mathf.Deg2Rad);
+		float y = Mathf.Sin(angle * Mathf.Deg2Rad);
+		GameObject temp_bullet = Object.Instantiate(bullet, arrow.transform.position, arrow.transform.rotation);
 		// 195 scales the launch speed into the force passed to AddForce.
 		Vector2 force = new Vector2(x * 195f * power, y * 195f * power);
-		obj.GetComponent<Rigidbody2D>().AddForce(force);
+		temp_bullet.GetComponent<Rigidbody2D>().AddForce(force);
 		Reset_R_arm_part();
 		ResetBowString();
 		// This restarts the aim cycle, so the enemy keeps firing every round until KillEnemy sets
@@ -177,8 +177,8 @@ public class EnemyAiming : MonoBehaviour
 	}
 	void Reset_R_arm_part()
 	{
-		float num = R_arm.InverseTransformPoint(bow_point.position).y + 1.607f;
-		R_arm_part.localPosition = new Vector2(0f, num);
+		float temp_offset = R_arm.InverseTransformPoint(bow_point.position).y + 1.607f;
+		R_arm_part.localPosition = new Vector2(0f, temp_offset);
 		R_arm_spr_rnd.enabled = true;
 	}
 	public void KillEnemy()

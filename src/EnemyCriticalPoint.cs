@@ -26,10 +26,10 @@ public class EnemyCriticalPoint : MonoBehaviour
 	}
 	void SpawnBlood(Transform blade, float arrow_z)
 	{
-		GameObject obj = Object.Instantiate(blood_particles[UnityEngine.Random.Range(0, blood_particles.Length)], blade.position, base.transform.rotation);
+		GameObject blood = Object.Instantiate(blood_particles[UnityEngine.Random.Range(0, blood_particles.Length)], blade.position, transform.rotation);
 		// Blood is tilted by the arrow's rotation so it sprays along the shot.
-		obj.transform.rotation = Quaternion.Euler(new Vector3(arrow_z, -90f, 0f));
-		obj.transform.SetParent(base.transform);
+		blood.transform.rotation = Quaternion.Euler(new Vector3(arrow_z, -90f, 0f));
+		blood.transform.SetParent(transform);
 	}
 	void ShowDamegeEffect()
 	{
@@ -38,7 +38,7 @@ public class EnemyCriticalPoint : MonoBehaviour
 			return;
 		}
 		// The effect spawns 3 units left of and 1 unit above this part.
-		Vector2 pos = new Vector2(base.transform.position.x - 3f, base.transform.position.y + 1f);
+		Vector2 pos = new Vector2(transform.position.x - 3f, transform.position.y + 1f);
 		Object.Instantiate(headshot, pos, headshot.transform.rotation);
 	}
 }

@@ -11,7 +11,7 @@ public class Game_Sh_Wa_Obj : MonoBehaviour
 	Text text_wait;
 	[SerializeField]
 	Image image_wait;
-	float b;
+	float next_size;
 	bool status_acces_fire;
 	public void Start_Status(bool st)
 	{
@@ -36,18 +36,17 @@ public class Game_Sh_Wa_Obj : MonoBehaviour
 	}
 	IEnumerator Wait(bool st)
 	{
-		float time = 0f;
 		// The Fire phase lasts 4 seconds and the Wait phase 5, both filled in 100 steps.
-		time = ((!st) ? 5f : 4f);
+		float time = st ? 4f : 5f;
 		Debug.Log("hhijtimer" + time);
-		float b = time / 100f;
+		float step_time = time / 100f;
 		for (int i = 0; i < 100; i++)
 		{
-			yield return new WaitForSeconds(b);
-			this.b = Shoot_or_Wait.size;
+			yield return new WaitForSeconds(step_time);
+			next_size = Shoot_or_Wait.size;
 			// Float sums rarely hit exactly 1, so the loop usually runs all 100 steps; the size is
 			// then reset anyway.
-			if ((this.b += 0.01f) != 1f)
+			if ((next_size += 0.01f) != 1f)
 			{
 				Shoot_or_Wait.size += 0.01f;
 				continue;
@@ -59,7 +58,7 @@ public class Game_Sh_Wa_Obj : MonoBehaviour
 		{
 			Debug.Log("Отправил сообщение из обекта который должен будет удален смене");
 		}
-		this.b = 0f;
+		next_size = 0f;
 		Shoot_or_Wait.size = 0f;		
 		status_acces_fire = false;
 		// Each timer object destroys itself when its countdown ends, or earlier on a
@@ -69,16 +68,16 @@ public class Game_Sh_Wa_Obj : MonoBehaviour
 	public void Destroy_this_obj()
 	{
 		Debug.Log("  ---- 3  ---- Образец удален");
-		Object.Destroy(base.gameObject);
+		Object.Destroy(gameObject);
 	}
 	void OnEnable()
 	{
-		Game_Send_Massage_Controller.Kill_all_arrow += new Game_Send_Massage_Controller.MyEvent2(Kill_arrow);
+		Game_Send_Massage_Controller.Kill_all_arrow += Kill_arrow;
 	}
 	 
 	void OnDisable()
 	{
-		Game_Send_Massage_Controller.Kill_all_arrow -= new Game_Send_Massage_Controller.MyEvent2(Kill_arrow);
+		Game_Send_Massage_Controller.Kill_all_arrow -= Kill_arrow;
 	}
 	void Kill_arrow()
 	{
