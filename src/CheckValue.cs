@@ -106,7 +106,7 @@ public class CheckValue : MonoBehaviour {
             WWW www = new WWW(url);
             yield return www;
 
-            if (!(www.error == null))
+            if (www.error != null)
             {
                 Debug.Log("ERROR: value" + www.error);
                 // On error it retries every 60 s. yield break skips saving the next fetch time.

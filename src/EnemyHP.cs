@@ -18,7 +18,7 @@ public class EnemyHP : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
-		rgd_bodies = base.GetComponentsInChildren<Rigidbody2D>();
+		rgd_bodies = GetComponentsInChildren<Rigidbody2D>();
 		for (int i = 0; i < rgd_bodies.Length; i++)
 		{
 			rgd_bodies[i].freezeRotation = true;
@@ -70,7 +70,7 @@ public class EnemyHP : MonoBehaviour
 		}
 		body_rgd.isKinematic = false;
 		game_enemy_receiver.KillEnemy();
-		Vector2 pos = new Vector2(base.transform.position.x, base.transform.position.y + 6f);
+		Vector2 pos = new Vector2(transform.position.x, transform.position.y + 6f);
 		Object.Instantiate(plus_1, pos, plus_1.transform.rotation);
 		PlayDeadSounds();
 	}
@@ -97,12 +97,12 @@ public class EnemyHP : MonoBehaviour
 	}
 	void OnEnable()
 	{
-		Game_Send_Massage_Controller.Kill_all_arrow += new Game_Send_Massage_Controller.MyEvent2(Restart_HP);
+		Game_Send_Massage_Controller.Kill_all_arrow += Restart_HP;
 	}
 	 
 	void OnDisable()
 	{
-		Game_Send_Massage_Controller.Kill_all_arrow -= new Game_Send_Massage_Controller.MyEvent2(Restart_HP);
+		Game_Send_Massage_Controller.Kill_all_arrow -= Restart_HP;
 	}
 	void Restart_HP()
 	{

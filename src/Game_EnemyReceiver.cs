@@ -198,7 +198,7 @@ public class Game_EnemyReceiver : MonoBehaviour
         RotateHandsAndBow(a, d);
         GameObject temp_bullet;
 
-        temp_bullet = Instantiate(bullet, arrow.transform.position, arrow.transform.rotation) as GameObject;
+        temp_bullet = Instantiate(bullet, arrow.transform.position, arrow.transform.rotation);
 
         temp_bullet.GetComponent<Rigidbody2D>().AddForce(f);
         if (GlobalVariables.sound)

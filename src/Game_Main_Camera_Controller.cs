@@ -7,8 +7,8 @@ public class Game_Main_Camera_Controller : MonoBehaviour
 		// The mirrored side looks at the scene from z = 10, rotated 180 degrees around y.
 		if (!Status_Scene.Inst.MainCamera_orientation)
 		{
-			base.gameObject.transform.position = new Vector3(0f, 0f, 10f);
-			base.gameObject.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+			transform.position = new Vector3(0f, 0f, 10f);
+			transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 		}
 	}
 	void Start()

@@ -218,7 +218,7 @@ public class Game_PlayerSender : MonoBehaviour
         if (power < 71) return;
 
         // Lunching arrows Starting
-        GameObject Arrow = Instantiate(bullet, arrow.transform.position, arrow.transform.rotation) as GameObject;
+        GameObject Arrow = Instantiate(bullet, arrow.transform.position, arrow.transform.rotation);
         Arrow.GetComponent<Rigidbody2D>().gravityScale = 3;
         // The force grows with the square of the draw: draw magnitude times power (which is draw *
         // 142), scaled by er.
